@@ -1,0 +1,34 @@
+using UnityEngine;
+
+/// <summary>
+/// Shows the chosen stage's name on entering LevelSelect; empty for generated puzzles.
+/// </summary>
+public class StageTitle : MonoBehaviour {
+	
+	public UILabel label;
+	public UIWidget background;
+	
+	// Use this for initialization
+	void Awake () {
+		background.enabled = true;
+		MonoSingleton<GSM>.Instance[GSM.GameState.LevelSelect].EventEnter += OnLevelSelectEnter;
+		MonoSingleton<GSM>.Instance[GSM.GameState.LevelSelect].EventGainedFocus += OnLevelSelectEnter;
+	}
+	
+	void OnLevelSelectEnter()
+	{
+		if(
+			MonoSingleton<StateGame>.Instance.gameType == StateGame.GameType.Stage
+			|| MonoSingleton<StateGame>.Instance.gameType == StateGame.GameType.Daily
+		)
+		{
+			// Daily stages also look their name up in GSM progression, not OnlineManager.
+			label.text =
+				MonoSingleton<GSM>.Instance.progression[MonoSingleton<StateGame>.Instance.GetCurrentStage()].stage_id;
+		}
+		else
+		{
+			label.text = string.Empty;
+		}
+	}
+}
