@@ -293,7 +293,7 @@ public class GameView : MonoSingleton<GameView>
 		    {
 				gv = new IntVector2(x, y);
 		        Cell = MonoSingleton<GameBoard>.Instance.GetCell(gv);
-		        if (Cell.type != BoardCell.CellType.NONE)
+		        if (Cell.type != BoardCell.CellType.NULL)
 		        {
 					_cached_taken_cells.Add(gv);
 		        }

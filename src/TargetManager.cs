@@ -222,7 +222,7 @@ public class TargetManager : MonoSingleton<TargetManager>
 			// 0.05 toward an empty or off-board cell, and shorter lengths where a link is blocked
 			// or of the wrong type.
 			float magnitude = 1f;
-			if(headingToward == null || headingToward.type == BoardCell.CellType.NONE)
+			if(headingToward == null || headingToward.type == BoardCell.CellType.NULL)
 			{
 				magnitude = 0.05f;
 			}

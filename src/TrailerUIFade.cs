@@ -51,7 +51,7 @@ public class TrailerUIFade : MonoBehaviour
 		// Shows only on the chosen stage and level, and only in normal play.
 		if ( MonoSingleton<StateGame>.Instance.GetCurrentStage() == stageID
 			&& MonoSingleton<StateGame>.Instance.GetCurrentLevel() == levelID
-			&& MonoSingleton<StateGame>.Instance.gameType == StateGame.GameType.Gameplay )
+			&& MonoSingleton<StateGame>.Instance.gameType == StateGame.GameType.Stage )
 		{
 			_Active = true;
 			Show();

@@ -1,0 +1,24 @@
+// Stand-in for the NGUI plug-in (not the real code): only the members this game calls.
+using UnityEngine;
+
+/// <summary>Turns the OnClick/OnPress messages its object receives into delegate calls.</summary>
+public class UIEventListener : MonoBehaviour
+{
+	public delegate void VoidDelegate(GameObject go);
+	public delegate void BoolDelegate(GameObject go, bool state);
+
+	public VoidDelegate onClick;
+	public BoolDelegate onPress;
+
+	void OnClick() { if (onClick != null) onClick(gameObject); }
+
+	void OnPress(bool isPressed) { if (onPress != null) onPress(gameObject, isPressed); }
+
+	/// <summary>The listener on go, added if missing.</summary>
+	public static UIEventListener Get(GameObject go)
+	{
+		UIEventListener listener = go.GetComponent<UIEventListener>();
+		if (listener == null) listener = go.AddComponent<UIEventListener>();
+		return listener;
+	}
+}

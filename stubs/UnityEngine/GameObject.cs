@@ -1,0 +1,272 @@
+// Stand-in for the Unity engine written for this game (plain, no rendering): GameObject.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
+
+	public sealed class GameObject : Object
+	{
+		internal readonly List<Component> m_Components = new List<Component>();
+		internal readonly Transform m_Transform;
+		internal bool m_ActiveSelf = true;
+		private string m_Tag = "Untagged";
+
+		public GameObject() : this("New Game Object") { }
+		public GameObject(string name)
+		{
+			base.name = name;
+			GameObject saved = Engine.s_Constructing;
+			Engine.s_Constructing = this;
+			try { m_Transform = new Transform(); }
+			finally { Engine.s_Constructing = saved; }
+			m_Transform.m_GameObject = this;
+			m_Transform.m_Awoken = true;
+			m_Components.Add(m_Transform);
+			Engine.Register(this);
+		}
+		public GameObject(string name, params Type[] components) : this(name)
+		{
+			foreach (Type t in components) AddComponent(t);
+		}
+
+		public GameObject gameObject { get { return this; } }
+		public Transform transform { get { return m_Transform; } }
+		public string tag { get { return m_Tag; } set { m_Tag = value ?? "Untagged"; } }
+		public int layer { get; set; }
+		public bool isStatic { get; set; }
+		public bool CompareTag(string tag) { return m_Tag == tag; }
+
+		public bool activeSelf { get { return m_ActiveSelf; } }
+		public bool activeInHierarchy
+		{
+			get
+			{
+				for (Transform t = m_Transform; t != null; t = t.m_Parent)
+					if (!t.m_GameObject.m_ActiveSelf || t.m_GameObject.m_Destroyed) return false;
+				return true;
+			}
+		}
+		[Obsolete("Use activeSelf/activeInHierarchy/SetActive")]
+		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
+
+		public void SetActive(bool value)
+		{
+			if (m_ActiveSelf == value || m_Destroyed) return;
+			bool was = activeInHierarchy;
+			m_ActiveSelf = value;
+			bool now = activeInHierarchy;
+			if (!was && now) Engine.Activate(this);
+			else if (was && !now) Engine.Deactivate(this);
+		}
+		public void SetActiveRecursively(bool state)
+		{
+			foreach (Transform t in m_Transform.m_Children.ToArray()) t.m_GameObject.SetActiveRecursively(state);
+			SetActive(state);
+		}
+
+		#region components
+		public Component AddComponent(Type componentType)
+		{
+			if (componentType == null || !typeof(Component).IsAssignableFrom(componentType) || componentType.IsAbstract || componentType == typeof(Transform))
+			{
+				Debug.LogError("AddComponent asking for invalid type " + componentType);
+				return null;
+			}
+			foreach (RequireComponent rc in componentType.GetCustomAttributes(typeof(RequireComponent), true))
+				foreach (Type req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
+					if (req != null && req != componentType && GetComponent(req) == null && !req.IsAbstract) AddComponent(req);
+			Component c;
+			GameObject saved = Engine.s_Constructing;
+			Engine.s_Constructing = this;
+			try { c = (Component)Activator.CreateInstance(componentType, true); }
+			finally { Engine.s_Constructing = saved; }
+			c.m_GameObject = this;
+			m_Components.Add(c);
+			if (activeInHierarchy) Engine.ComponentActivated(c);
+			return c;
+		}
+		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+		public Component AddComponent(string className)
+		{
+			foreach (System.Reflection.Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+			{
+				Type t = a.GetType(className);
+				if (t != null) return AddComponent(t);
+			}
+			return null;
+		}
+
+		public Component GetComponent(Type type)
+		{
+			foreach (Component c in m_Components)
+				if (!c.m_Destroyed && type.IsInstanceOfType(c)) return c;
+			return null;
+		}
+		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
+		public Component GetComponent(string type)
+		{
+			foreach (Component c in m_Components)
+				if (!c.m_Destroyed && c.GetType().Name == type) return c;
+			return null;
+		}
+
+		public Component[] GetComponents(Type type)
+		{
+			List<Component> r = new List<Component>();
+			foreach (Component c in m_Components)
+				if (!c.m_Destroyed && type.IsInstanceOfType(c)) r.Add(c);
+			return r.ToArray();
+		}
+		public T[] GetComponents<T>() { return Cast<T>(GetComponents(typeof(T))); }
+
+		public Component GetComponentInChildren(Type type)
+		{
+			if (!activeInHierarchy) return null;
+			Component c = GetComponent(type);
+			if (c != null) return c;
+			foreach (Transform t in m_Transform.m_Children)
+			{
+				c = t.m_GameObject.GetComponentInChildren(type);
+				if (c != null) return c;
+			}
+			return null;
+		}
+		public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T)); }
+
+		public Component[] GetComponentsInChildren(Type type, bool includeInactive)
+		{
+			List<Component> r = new List<Component>();
+			CollectInChildren(type, includeInactive, r);
+			return r.ToArray();
+		}
+		public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
+		public T[] GetComponentsInChildren<T>(bool includeInactive) { return Cast<T>(GetComponentsInChildren(typeof(T), includeInactive)); }
+		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
+		private void CollectInChildren(Type type, bool includeInactive, List<Component> into)
+		{
+			if (!includeInactive && !activeInHierarchy) return;
+			foreach (Component c in m_Components)
+				if (!c.m_Destroyed && type.IsInstanceOfType(c)) into.Add(c);
+			foreach (Transform t in m_Transform.m_Children) t.m_GameObject.CollectInChildren(type, includeInactive, into);
+		}
+
+		public Component GetComponentInParent(Type type)
+		{
+			for (Transform t = m_Transform; t != null; t = t.m_Parent)
+			{
+				if (!t.m_GameObject.activeInHierarchy) continue;
+				Component c = t.m_GameObject.GetComponent(type);
+				if (c != null) return c;
+			}
+			return null;
+		}
+		public T GetComponentInParent<T>() { return (T)(object)GetComponentInParent(typeof(T)); }
+		public Component[] GetComponentsInParent(Type type, bool includeInactive)
+		{
+			List<Component> r = new List<Component>();
+			for (Transform t = m_Transform; t != null; t = t.m_Parent)
+				if (includeInactive || t.m_GameObject.activeInHierarchy) r.AddRange(t.m_GameObject.GetComponents(type));
+			return r.ToArray();
+		}
+		public T[] GetComponentsInParent<T>(bool includeInactive) { return Cast<T>(GetComponentsInParent(typeof(T), includeInactive)); }
+		public T[] GetComponentsInParent<T>() { return GetComponentsInParent<T>(false); }
+
+		internal static T[] Cast<T>(Component[] a)
+		{
+			T[] r = new T[a.Length];
+			for (int i = 0; i < a.Length; i++) r[i] = (T)(object)a[i];
+			return r;
+		}
+
+		public Collider collider { get { return GetComponent<Collider>(); } }
+		public Renderer renderer { get { return GetComponent<Renderer>(); } }
+		public Camera camera { get { return GetComponent<Camera>(); } }
+		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
+		#endregion
+
+		#region messages
+		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver, false); }
+		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver, true); }
+		public void SendMessage(string methodName, object value, SendMessageOptions options) { SendMessage(methodName, value, options, true); }
+		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options, false); }
+		private void SendMessage(string methodName, object value, SendMessageOptions options, bool hasValue)
+		{
+			bool got = activeInHierarchy && Engine.SendToObject(this, methodName, value, hasValue);
+			if (!got && options == SendMessageOptions.RequireReceiver)
+				Debug.LogError("SendMessage " + methodName + " has no receiver!");
+		}
+
+		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver, false); }
+		public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver, true); }
+		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { BroadcastMessage(methodName, parameter, options, true); }
+		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options, false); }
+		private void BroadcastMessage(string methodName, object value, SendMessageOptions options, bool hasValue)
+		{
+			bool got = Broadcast(this, methodName, value, hasValue);
+			if (!got && options == SendMessageOptions.RequireReceiver)
+				Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
+		}
+		private static bool Broadcast(GameObject go, string methodName, object value, bool hasValue)
+		{
+			if (go.m_Destroyed || !go.activeInHierarchy) return false;
+			bool got = Engine.SendToObject(go, methodName, value, hasValue);
+			foreach (Transform t in go.m_Transform.m_Children.ToArray())
+				if (Broadcast(t.m_GameObject, methodName, value, hasValue)) got = true;
+			return got;
+		}
+
+		public void SendMessageUpwards(string methodName) { SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver, false); }
+		public void SendMessageUpwards(string methodName, object value) { SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver, true); }
+		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) { SendMessageUpwards(methodName, value, options, true); }
+		public void SendMessageUpwards(string methodName, SendMessageOptions options) { SendMessageUpwards(methodName, null, options, false); }
+		private void SendMessageUpwards(string methodName, object value, SendMessageOptions options, bool hasValue)
+		{
+			bool got = false;
+			for (Transform t = m_Transform; t != null; t = t.m_Parent)
+				if (t.m_GameObject.activeInHierarchy && Engine.SendToObject(t.m_GameObject, methodName, value, hasValue)) got = true;
+			if (!got && options == SendMessageOptions.RequireReceiver)
+				Debug.LogError("SendMessage " + methodName + " has no receiver!");
+		}
+		#endregion
+
+		#region find
+		/// <summary>An active object by name, or by path "a/b/c" from a root.</summary>
+		public static GameObject Find(string name)
+		{
+			if (string.IsNullOrEmpty(name)) return null;
+			if (name.IndexOf('/') >= 0)
+			{
+				string path = name.TrimStart('/');
+				int slash = path.IndexOf('/');
+				string rootName = slash < 0 ? path : path.Substring(0, slash);
+				foreach (GameObject go in Engine.Objects.ToArray())
+				{
+					if (go.m_Destroyed || go.m_Transform.m_Parent != null || go.name != rootName || !go.activeInHierarchy) continue;
+					Transform t = slash < 0 ? go.m_Transform : go.m_Transform.Find(path.Substring(slash + 1));
+					if (t != null && t.m_GameObject.activeInHierarchy) return t.m_GameObject;
+				}
+				return null;
+			}
+			foreach (GameObject go in Engine.Objects.ToArray())
+				if (!go.m_Destroyed && go.name == name && go.activeInHierarchy) return go;
+			return null;
+		}
+		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
+		public static GameObject FindGameObjectWithTag(string tag)
+		{
+			foreach (GameObject go in Engine.Objects.ToArray())
+				if (!go.m_Destroyed && go.m_Tag == tag && go.activeInHierarchy) return go;
+			return null;
+		}
+		public static GameObject[] FindGameObjectsWithTag(string tag)
+		{
+			List<GameObject> r = new List<GameObject>();
+			foreach (GameObject go in Engine.Objects.ToArray())
+				if (!go.m_Destroyed && go.m_Tag == tag && go.activeInHierarchy) r.Add(go);
+			return r.ToArray();
+		}
+		#endregion
+	}
+}
