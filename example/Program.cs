@@ -33,7 +33,10 @@ static class Program
 			line = line.Trim();
 			if (line.Length == 0 || line.StartsWith("#")) continue;
 			Console.WriteLine("> " + line);
-			if (!Run(line)) break;
+			bool go = true;
+			try { go = Run(line); }
+			catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is OverflowException) { Console.WriteLine("bad command: " + line); }
+			if (!go) break;
 			for (int i = 0; i < FramesAfterCommand && !Host.QuitRequested; i++) Host.Step();
 		}
 		if (Host.QuitRequested) Console.WriteLine("(quit)");

@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
@@ -168,6 +167,12 @@ public static class Scene
 		StateDailySelect stateDaily = daily.AddComponent<StateDailySelect>();
 		Label(daily, "Day", "").gameObject.AddComponent<DailyLabelDay>();
 		Label(daily, "Date", "").gameObject.AddComponent<DailyTitle>();
+		// The stage list goes first: it must hear the state events before the loading view reports
+		GameObject dailyStages = Go("DailyStages", daily, typeof(UIPanel));
+		DailyStageScroll dailyScroll = dailyStages.AddComponent<DailyStageScroll>();
+		dailyScroll.stage_buttons = new GameObject[OnlineManager.MAX_DAILY_STAGES];
+		for (int i = 0; i < dailyScroll.stage_buttons.Length; i++)
+			dailyScroll.stage_buttons[i] = StageButtonObject("DailyStage" + i, dailyStages, false);
 		GameObject loading = Go("Loading", daily, typeof(UIPanel));
 		DailyLoadingView loadView = loading.AddComponent<DailyLoadingView>();
 		loadView.loading_panel = loading.GetComponent<UIPanel>();
@@ -180,12 +185,7 @@ public static class Scene
 		GameObject bar = Go("Bar", loading, typeof(UIPanel));
 		loadView.loading_bar_panel = bar.GetComponent<UIPanel>();
 		loadView.loading_bar = Go("BarCell", bar).AddComponent<UIMeshCell>();
-		GameObject dailyStages = Go("DailyStages", daily, typeof(UIPanel));
-		DailyStageScroll dailyScroll = dailyStages.AddComponent<DailyStageScroll>();
 		dailyScroll.load_view = loadView;
-		dailyScroll.stage_buttons = new GameObject[OnlineManager.MAX_DAILY_STAGES];
-		for (int i = 0; i < dailyScroll.stage_buttons.Length; i++)
-			dailyScroll.stage_buttons[i] = StageButtonObject("DailyStage" + i, dailyStages, false);
 		DailyUpcomingView upcoming = Go("Upcoming", daily).AddComponent<DailyUpcomingView>();
 		upcoming.loading_view = loadView;
 		upcoming.label_today = Label(upcoming.gameObject, "Today", "");
@@ -421,12 +421,13 @@ public static class Scene
 		GSM gsm = MonoSingleton<GSM>.Instance;
 		List<FSMState> stack = (List<FSMState>)Field(Field(gsm, "_FSM"), "_Stack");
 		sb.Append("states: ").Append(string.Join(" > ", stack)).Append('\n');
+		sb.Append("palette: ").Append(MonoSingleton<GameView>.Instance.currentPalette.name).Append('\n');
 
 		sb.Append("labels:");
 		foreach (GameObject go in Host.Objects)
 		{
 			UILabel label = go.GetComponent<UILabel>();
-			if (label != null && label.text != "" && UIWidget.IsVisible(label) && !IsButton(go) && !IsButton(go.transform.parent.gameObject))
+			if (label != null && label.text != "" && Shown(label) && !IsButton(go) && !IsButton(go.transform.parent.gameObject))
 				sb.Append(' ').Append(go.name).Append("=\"").Append(label.text.Replace("\n", "\\n")).Append('"');
 		}
 		sb.Append("\nbuttons:");
@@ -443,6 +444,11 @@ public static class Scene
 	{
 		StateGame game = MonoSingleton<StateGame>.Instance;
 		GameBoard board = MonoSingleton<GameBoard>.Instance;
+		if (game.InReward())
+		{
+			sb.Append("board: stage reward (").Append(game.CurrentState()).Append(")\n");
+			return;
+		}
 		sb.Append("board ").Append(game.SizeX).Append('x').Append(game.SizeY)
 			.Append(" (").Append(game.CurrentState()).Append(", level ").Append(game.GetLevelName()).Append(")\n");
 		for (int y = 0; y < game.SizeY; y++)
@@ -481,9 +487,14 @@ public static class Scene
 			Collider col = go.GetComponent<Collider>();
 			if (col != null && !col.enabled) continue;
 			foreach (UIWidget w in go.GetComponentsInChildren<UIWidget>())
-				if (UIWidget.IsVisible(w)) { found.Add(go); break; }
+				if (Shown(w)) { found.Add(go); break; }
 		}
 		return found;
+	}
+
+	static bool Shown(UIWidget w)
+	{
+		return UIWidget.IsVisible(w) && w.alpha > 0.01f;
 	}
 
 	static bool IsButton(GameObject go)
@@ -504,7 +515,7 @@ public static class Scene
 	{
 		List<string> texts = new List<string>();
 		foreach (UILabel label in go.GetComponentsInChildren<UILabel>())
-			if (label.text != "" && UIWidget.IsVisible(label) && !string.Equals(label.text, go.name, StringComparison.OrdinalIgnoreCase))
+			if (label.text != "" && Shown(label) && !string.Equals(label.text, go.name, StringComparison.OrdinalIgnoreCase))
 				texts.Add(label.text.Replace("\n", " "));
 		LyneButtonLevel level = go.GetComponent<LyneButtonLevel>();
 		if (level != null && !level.bg_down.enabled) texts.Add("done");

@@ -111,7 +111,7 @@ public class OnlineManager : MonoSingleton<OnlineManager>, IUnitySerializable
 
 	public bool generationComplete{
 		get {
-			return _generation_progress >= _generation_progress_total;
+			return _generation_progress >= _generation_progress_total && !_is_generating_levels;
 		}
 	}
 
@@ -124,7 +124,7 @@ public class OnlineManager : MonoSingleton<OnlineManager>, IUnitySerializable
 		GameView.Instance.EventUIAnimationComplete += OnUIAnimCompete;
 
 		// Domain
-		_domain = _default_domain;
+		_domain = useLocalHost ? _local_host : _default_domain;
 		
 		// Url STages
 		_stageNum_URL = _domain + _stageNum_path;
@@ -344,7 +344,7 @@ public class OnlineManager : MonoSingleton<OnlineManager>, IUnitySerializable
 
 		// Only start one process at a time
 		if (_is_generating_levels) {
-			yield return false;
+			yield break;
 		}
 		_is_generating_levels = true;
 

@@ -152,8 +152,7 @@ public class StageButton : MonoBehaviour {
 				tryte_icons_incomplete[i].scale = 0.22f;
 				tryte_icons_incomplete[i].depth = 40;
 			}
-			// Reward count is always read from GSM progression, even for Daily buttons.
-			int numRewards = MonoSingleton<GSM>.Instance.progression[stage].reward_count;
+			int numRewards = (gameType == StateGame.GameType.Daily ? MonoSingleton<OnlineManager>.Instance.progression : MonoSingleton<GSM>.Instance.progression)[stage].reward_count;
 			// Centres the icons: with 3 rewards offSet is -1, giving slots at -0.6, 0 and +0.6
 			// around the progress label.
 			float offSet = (-0.5f) * (numRewards - 1);

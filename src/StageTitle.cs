@@ -22,9 +22,8 @@ public class StageTitle : MonoBehaviour {
 			|| MonoSingleton<StateGame>.Instance.gameType == StateGame.GameType.Daily
 		)
 		{
-			// Daily stages also look their name up in GSM progression, not OnlineManager.
 			label.text =
-				MonoSingleton<GSM>.Instance.progression[MonoSingleton<StateGame>.Instance.GetCurrentStage()].stage_id;
+				(MonoSingleton<StateGame>.Instance.gameType == StateGame.GameType.Daily ? MonoSingleton<OnlineManager>.Instance.progression : MonoSingleton<GSM>.Instance.progression)[MonoSingleton<StateGame>.Instance.GetCurrentStage()].stage_id;
 		}
 		else
 		{

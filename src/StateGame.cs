@@ -178,7 +178,7 @@ public class StateGame : MonoSingleton<StateGame>
 		_level_name = string.Empty;
 		// The name is built from the stage id and a two-digit, one-based level, e.g. level index 4
 		// gives "<id> 05".
-		string stage = MonoSingleton<GSM>.Instance.progression[MonoSingleton<StateGame>.Instance.GetCurrentStage()].stage_id;
+		string stage = (gameType == GameType.Daily ? MonoSingleton<OnlineManager>.Instance.progression : MonoSingleton<GSM>.Instance.progression)[MonoSingleton<StateGame>.Instance.GetCurrentStage()].stage_id;
 		int level_at = GetCurrentLevel() + 1;
 		string level = level_at.ToString();
 		if( level_at < 10 )
@@ -496,7 +496,7 @@ public class StateGame : MonoSingleton<StateGame>
 	public bool HasNextLevel()
 	{
 		int levels = 0;
-		// Generated play allows MAX_STAGE_LEVEL levels; all other modes count the GSM stage's
+		// Generated play allows MAX_STAGE_LEVEL levels; Stage and Daily count their stage's
 		// levels.
 		if( gameType == GameType.Generate )
 		{
@@ -504,7 +504,7 @@ public class StateGame : MonoSingleton<StateGame>
 		}
 		else
 		{
-			levels = MonoSingleton<GSM>.Instance.progression[_SelectedStage]._Levels.Length;
+			levels = (gameType == GameType.Daily ? MonoSingleton<OnlineManager>.Instance.progression : MonoSingleton<GSM>.Instance.progression)[_SelectedStage]._Levels.Length;
 		}
 
 		return _SelectedLevel + 1 < levels;

@@ -22,8 +22,10 @@ namespace UnityEngine
 		public static void Wait(float seconds)
 		{
 			double target = Engine.s_Time + seconds;
-			int guard = FrameTime > 0f ? (int)Math.Ceiling(seconds / FrameTime) + 1 : 1;
-			while (Engine.s_Time + 1e-6 < target && guard-- > 0) Engine.Step();
+			if (FrameTime <= 0f) { Engine.Step(); return; }
+			long frames = (long)Math.Ceiling(seconds / FrameTime), n = 0;
+			// timeScale 0 would never reach the target: stop after the frames real time would take
+			while (Engine.s_Time + 1e-6 < target && (n < frames || (Engine.s_TimeScale > 0f && n < 10000000))) { Engine.Step(); n++; }
 		}
 
 		public static void Reset() { Engine.Reset(); }
