@@ -121,6 +121,7 @@ public static class Scene
 		StageScoll scroll = list.AddComponent<StageScoll>();
 		scroll._BtnStagePrefab = StageButtonObject("StageButton", prefabs, true).transform;
 		scroll._Grid = Go("Grid", list).AddComponent<UIGrid>();
+		scroll._Grid.maxPerLine = 1;
 		scroll._ScrollBar = Go("ScrollBar", list).AddComponent<UIScrollBar>();
 		scroll._ScrollBarBG = Go("ScrollBarBG", scroll._ScrollBar.gameObject).AddComponent<UISprite>();
 		scroll._ScrollBarFG = Go("ScrollBarFG", scroll._ScrollBar.gameObject).AddComponent<UISprite>();
@@ -159,7 +160,6 @@ public static class Scene
 		// About
 		GameObject about = Panel("About", root, GSM.GameState.About);
 		StateAbout stateAbout = about.AddComponent<StateAbout>();
-		Label(about, "AboutText", "lyne: draw one line per colour through every cell of its shape");
 		stateAbout._btn_back = Button(about, "Back", about, "BackPressed");
 
 		// Daily
@@ -177,8 +177,8 @@ public static class Scene
 		DailyLoadingView loadView = loading.AddComponent<DailyLoadingView>();
 		loadView.loading_panel = loading.GetComponent<UIPanel>();
 		loadView.loading_spinner = Go("Spinner", loading, typeof(DailyLoadSpin)).AddComponent<UISprite>();
-		loadView.loading_prep = Label(loading, "Preparing", "preparing");
-		loadView.loading_done = Label(loading, "Done", "done");
+		loadView.loading_prep = Label(loading, "Preparing", "");
+		loadView.loading_done = Label(loading, "Done", "");
 		GameObject progress = Label(loading, "Progress", "000").gameObject;
 		progress.AddComponent<DailyProgressLabel>();
 		loadView.disable_on_loading_complete = new GameObject[] { progress };
@@ -195,7 +195,6 @@ public static class Scene
 
 		GameObject question = Panel("DailyQuestion", root, GSM.GameState.DailyQuestion);
 		StateDailyQuestion stateQuestion = question.AddComponent<StateDailyQuestion>();
-		Label(question, "QuestionText", "a new set of levels every day");
 		stateQuestion._btn_back = Button(question, "Back", question, "BackPressed");
 
 		BuildTryteView(root, prefabs);

@@ -10,16 +10,16 @@ class PlayerPrefsManager : MonoSingleton<PlayerPrefsManager>
 {
 #region CONSTANTS
 
-	const string _key_muted				= "lyne_muted";
-	const string _key_not_first_boot	= "lyne_not_first_boot";
-	const string _key_not_first_daily	= "lyne_not_first_daily";
-	const string _key_palette_id		= "lyne_palette_id";
-	const string _key_level				= "lyne_level_";			// + stage_level
-	const string _key_stage				= "lyne_stage_";			// + stage
-	const string _key_daily_level		= "lyne_daily_level_";		// + stage_level
-	const string _key_daily_stage		= "lyne_daily_stage_";		// + stage
-	const string _key_date				= "lyne_date";				// last daily visit, "ddMMyyyy"
-	const string _key_daily_num_stages	= "lyne_daily_num_stages";
+	const string _key_muted				= "pref_muted";
+	const string _key_not_first_boot	= "pref_not_first_boot";
+	const string _key_not_first_daily	= "pref_not_first_daily";
+	const string _key_palette_id		= "pref_palette_id";
+	const string _key_level				= "pref_level_";			// + stage_level
+	const string _key_stage				= "pref_stage_";			// + stage
+	const string _key_daily_level		= "pref_daily_level_";		// + stage_level
+	const string _key_daily_stage		= "pref_daily_stage_";		// + stage
+	const string _key_date				= "pref_date";				// last daily visit, "ddMMyyyy"
+	const string _key_daily_num_stages	= "pref_daily_num_stages";
 
 #endregion
 

@@ -26,17 +26,9 @@ namespace UnityEngine
 			m_Components.Add(m_Transform);
 			Engine.Register(this);
 		}
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			foreach (Type t in components) AddComponent(t);
-		}
-
-		public GameObject gameObject { get { return this; } }
 		public Transform transform { get { return m_Transform; } }
 		public string tag { get { return m_Tag; } set { m_Tag = value ?? "Untagged"; } }
 		public int layer { get; set; }
-		public bool isStatic { get; set; }
-		public bool CompareTag(string tag) { return m_Tag == tag; }
 
 		public bool activeSelf { get { return m_ActiveSelf; } }
 		public bool activeInHierarchy
@@ -48,8 +40,6 @@ namespace UnityEngine
 				return true;
 			}
 		}
-		[Obsolete("Use activeSelf/activeInHierarchy/SetActive")]
-		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 
 		public void SetActive(bool value)
 		{
@@ -59,11 +49,6 @@ namespace UnityEngine
 			bool now = activeInHierarchy;
 			if (!was && now) Engine.Activate(this);
 			else if (was && !now) Engine.Deactivate(this);
-		}
-		public void SetActiveRecursively(bool state)
-		{
-			foreach (Transform t in m_Transform.m_Children.ToArray()) t.m_GameObject.SetActiveRecursively(state);
-			SetActive(state);
 		}
 
 		#region components
@@ -88,15 +73,6 @@ namespace UnityEngine
 			return c;
 		}
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
-		public Component AddComponent(string className)
-		{
-			foreach (System.Reflection.Assembly a in AppDomain.CurrentDomain.GetAssemblies())
-			{
-				Type t = a.GetType(className);
-				if (t != null) return AddComponent(t);
-			}
-			return null;
-		}
 
 		public Component GetComponent(Type type)
 		{
@@ -105,21 +81,6 @@ namespace UnityEngine
 			return null;
 		}
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in m_Components)
-				if (!c.m_Destroyed && c.GetType().Name == type) return c;
-			return null;
-		}
-
-		public Component[] GetComponents(Type type)
-		{
-			List<Component> r = new List<Component>();
-			foreach (Component c in m_Components)
-				if (!c.m_Destroyed && type.IsInstanceOfType(c)) r.Add(c);
-			return r.ToArray();
-		}
-		public T[] GetComponents<T>() { return Cast<T>(GetComponents(typeof(T))); }
 
 		public Component GetComponentInChildren(Type type)
 		{
@@ -141,7 +102,6 @@ namespace UnityEngine
 			CollectInChildren(type, includeInactive, r);
 			return r.ToArray();
 		}
-		public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return Cast<T>(GetComponentsInChildren(typeof(T), includeInactive)); }
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 		private void CollectInChildren(Type type, bool includeInactive, List<Component> into)
@@ -152,27 +112,6 @@ namespace UnityEngine
 			foreach (Transform t in m_Transform.m_Children) t.m_GameObject.CollectInChildren(type, includeInactive, into);
 		}
 
-		public Component GetComponentInParent(Type type)
-		{
-			for (Transform t = m_Transform; t != null; t = t.m_Parent)
-			{
-				if (!t.m_GameObject.activeInHierarchy) continue;
-				Component c = t.m_GameObject.GetComponent(type);
-				if (c != null) return c;
-			}
-			return null;
-		}
-		public T GetComponentInParent<T>() { return (T)(object)GetComponentInParent(typeof(T)); }
-		public Component[] GetComponentsInParent(Type type, bool includeInactive)
-		{
-			List<Component> r = new List<Component>();
-			for (Transform t = m_Transform; t != null; t = t.m_Parent)
-				if (includeInactive || t.m_GameObject.activeInHierarchy) r.AddRange(t.m_GameObject.GetComponents(type));
-			return r.ToArray();
-		}
-		public T[] GetComponentsInParent<T>(bool includeInactive) { return Cast<T>(GetComponentsInParent(typeof(T), includeInactive)); }
-		public T[] GetComponentsInParent<T>() { return GetComponentsInParent<T>(false); }
-
 		internal static T[] Cast<T>(Component[] a)
 		{
 			T[] r = new T[a.Length];
@@ -182,15 +121,11 @@ namespace UnityEngine
 
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
-		public Camera camera { get { return GetComponent<Camera>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 		#endregion
 
 		#region messages
 		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver, false); }
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver, true); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { SendMessage(methodName, value, options, true); }
-		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options, false); }
 		private void SendMessage(string methodName, object value, SendMessageOptions options, bool hasValue)
 		{
 			bool got = activeInHierarchy && Engine.SendToObject(this, methodName, value, hasValue);
@@ -198,9 +133,6 @@ namespace UnityEngine
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 
-		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver, false); }
-		public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver, true); }
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { BroadcastMessage(methodName, parameter, options, true); }
 		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options, false); }
 		private void BroadcastMessage(string methodName, object value, SendMessageOptions options, bool hasValue)
 		{
@@ -217,18 +149,6 @@ namespace UnityEngine
 			return got;
 		}
 
-		public void SendMessageUpwards(string methodName) { SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver, false); }
-		public void SendMessageUpwards(string methodName, object value) { SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver, true); }
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) { SendMessageUpwards(methodName, value, options, true); }
-		public void SendMessageUpwards(string methodName, SendMessageOptions options) { SendMessageUpwards(methodName, null, options, false); }
-		private void SendMessageUpwards(string methodName, object value, SendMessageOptions options, bool hasValue)
-		{
-			bool got = false;
-			for (Transform t = m_Transform; t != null; t = t.m_Parent)
-				if (t.m_GameObject.activeInHierarchy && Engine.SendToObject(t.m_GameObject, methodName, value, hasValue)) got = true;
-			if (!got && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
 		#endregion
 
 		#region find
@@ -252,20 +172,6 @@ namespace UnityEngine
 			foreach (GameObject go in Engine.Objects.ToArray())
 				if (!go.m_Destroyed && go.name == name && go.activeInHierarchy) return go;
 			return null;
-		}
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			foreach (GameObject go in Engine.Objects.ToArray())
-				if (!go.m_Destroyed && go.m_Tag == tag && go.activeInHierarchy) return go;
-			return null;
-		}
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			List<GameObject> r = new List<GameObject>();
-			foreach (GameObject go in Engine.Objects.ToArray())
-				if (!go.m_Destroyed && go.m_Tag == tag && go.activeInHierarchy) r.Add(go);
-			return r.ToArray();
 		}
 		#endregion
 	}

@@ -39,17 +39,6 @@ namespace UnityEngine
 	{
 		public static float time { get { return (float)Engine.s_Time; } }
 		public static float deltaTime { get { return Engine.s_DeltaTime; } }
-		public static float smoothDeltaTime { get { return Engine.s_DeltaTime; } }
-		public static float unscaledDeltaTime { get { return Host.FrameTime; } }
-		public static float unscaledTime { get { return (float)Engine.s_UnscaledTime; } }
-		public static float timeSinceLevelLoad { get { return (float)Engine.s_Time; } }
-		public static float fixedTime { get { return (float)Engine.s_Time; } }
-		public static float fixedDeltaTime { get; set; } = 0.02f;
-		public static float maximumDeltaTime { get; set; } = 0.333333343f;
-		public static int frameCount { get { return Engine.s_Frame; } }
-		public static int captureFramerate { get; set; }
-		public static float realtimeSinceStartup { get { return (float)Engine.s_Clock.Elapsed.TotalSeconds; } }
-		public static float timeScale { get { return Engine.s_TimeScale; } set { Engine.s_TimeScale = value < 0f ? 0f : value; } }
 	}
 
 	public class YieldInstruction { }
@@ -61,8 +50,6 @@ namespace UnityEngine
 	}
 
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
-
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
 
 	public sealed class Coroutine : YieldInstruction
 	{
@@ -80,22 +67,18 @@ namespace UnityEngine
 		internal Coroutine() { }
 	}
 
-	/// <summary>Engine internals: object registry, life cycle, messages, coroutines, timers, destroy queue.</summary>
+	/// <summary>Engine internals: object registry, life cycle, messages, coroutines, destroy queue.</summary>
 	internal static class Engine
 	{
 		internal static readonly List<GameObject> Objects = new List<GameObject>();
 		internal static GameObject s_Constructing;
-		internal static double s_Time, s_UnscaledTime;
+		internal static double s_Time;
 		internal static float s_DeltaTime = 1f / 30f, s_TimeScale = 1f;
 		internal static int s_Frame;
 		internal static bool s_InFrame;
-		internal static readonly System.Diagnostics.Stopwatch s_Clock = System.Diagnostics.Stopwatch.StartNew();
 
 		private static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
-		private static readonly List<InvokeEntry> s_Invokes = new List<InvokeEntry>();
 		private static readonly List<KeyValuePair<Object, double>> s_PendingDestroy = new List<KeyValuePair<Object, double>>();
-
-		private sealed class InvokeEntry { public MonoBehaviour owner; public string name; public double at; public float repeat; public bool dead; }
 
 		#region frame
 		internal static void Step()
@@ -107,7 +90,6 @@ namespace UnityEngine
 				s_Frame++;
 				s_DeltaTime = Host.FrameTime * s_TimeScale;
 				s_Time += s_DeltaTime;
-				s_UnscaledTime += Host.FrameTime;
 				Input.BeginFrame();
 
 				// Start before the first Update (repeat so components added by a Start also start this frame)
@@ -127,7 +109,6 @@ namespace UnityEngine
 				RunCoroutines(false);
 				RunPhase("LateUpdate");
 				RunCoroutines(true);
-				RunInvokes();
 				RunDestroys(false);
 			}
 			finally
@@ -167,9 +148,8 @@ namespace UnityEngine
 			foreach (GameObject go in Objects.ToArray()) DestroyNow(go);
 			Objects.Clear();
 			s_Coroutines.Clear();
-			s_Invokes.Clear();
 			s_PendingDestroy.Clear();
-			s_Time = 0; s_UnscaledTime = 0; s_Frame = 0; s_TimeScale = 1f; s_DeltaTime = Host.FrameTime;
+			s_Time = 0; s_Frame = 0; s_TimeScale = 1f; s_DeltaTime = Host.FrameTime;
 			Input.Reset();
 			Application.s_LogCallback = null;
 			Host.QuitRequested = false;
@@ -365,7 +345,7 @@ namespace UnityEngine
 		private static void Kill(Component c)
 		{
 			c.m_Destroyed = true;
-			if (c is MonoBehaviour mb) { StopCoroutines(mb, null); CancelInvoke(mb, null); }
+			if (c is MonoBehaviour mb) StopCoroutines(mb, null);
 		}
 		#endregion
 
@@ -468,42 +448,6 @@ namespace UnityEngine
 				if (match == null || (match is string s && co.m_MethodName == s) || ReferenceEquals(match, co.m_Routine) || ReferenceEquals(match, co))
 					Stop(co);
 			}
-		}
-		#endregion
-
-		#region invoke
-		internal static void Invoke(MonoBehaviour owner, string name, float time, float repeat)
-		{
-			s_Invokes.Add(new InvokeEntry { owner = owner, name = name, at = s_Time + Math.Max(0f, time), repeat = repeat });
-		}
-
-		internal static void CancelInvoke(MonoBehaviour owner, string name)
-		{
-			foreach (InvokeEntry e in s_Invokes)
-				if (ReferenceEquals(e.owner, owner) && (name == null || e.name == name)) e.dead = true;
-			s_Invokes.RemoveAll(e => e.dead);
-		}
-
-		internal static bool IsInvoking(MonoBehaviour owner, string name)
-		{
-			foreach (InvokeEntry e in s_Invokes)
-				if (!e.dead && ReferenceEquals(e.owner, owner) && (name == null || e.name == name)) return true;
-			return false;
-		}
-
-		private static void RunInvokes()
-		{
-			foreach (InvokeEntry e in s_Invokes.ToArray())
-			{
-				if (e.dead) continue;
-				if (e.owner.m_Destroyed) { e.dead = true; continue; }
-				if (s_Time + 1e-6 < e.at) continue;
-				if (e.repeat > 0f) e.at += e.repeat; else e.dead = true;
-				MethodInfo m = FindMethods(e.owner.GetType(), e.name).m0;
-				if (m == null) Debug.LogError("Trying to Invoke method: " + e.owner.GetType().Name + "." + e.name + " couldn't be called.");
-				else Call(m, e.owner, null);
-			}
-			s_Invokes.RemoveAll(e => e.dead);
 		}
 		#endregion
 	}

@@ -7,9 +7,6 @@ using System.Xml.Serialization;
 
 namespace UnityEngine
 {
-	[Flags]
-	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
-
 	public class Object
 	{
 		private static int s_NextInstanceID;
@@ -18,16 +15,10 @@ namespace UnityEngine
 		internal bool m_Destroyed;
 
 		public Object() { m_InstanceID = ++s_NextInstanceID; }
-		public Object(UIntPtr dummy) : this() { }
 
 		public string name { get { return GetName(); } set { SetName(value); } }
 		internal virtual string GetName() { return m_Name; }
 		internal virtual void SetName(string value) { m_Name = value ?? ""; }
-
-		[XmlIgnore]
-		public HideFlags hideFlags { get; set; }
-
-		public int GetInstanceID() { return m_InstanceID; }
 
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 		public override int GetHashCode() { return m_InstanceID; }
@@ -47,20 +38,11 @@ namespace UnityEngine
 		}
 		public static bool operator ==(Object x, Object y) { return CompareBaseObjects(x, y); }
 		public static bool operator !=(Object x, Object y) { return !CompareBaseObjects(x, y); }
-		public static implicit operator bool(Object exists) { return !CompareBaseObjects(exists, null); }
 
 		#region instantiate / destroy / find
-		public static Object Instantiate(Object original) { return Cloner.Clone(original, false, Vector3.zero, Quaternion.identity); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Clone(original, true, position, rotation); }
 		public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, false, Vector3.zero, Quaternion.identity); }
 
 		public static void Destroy(Object obj) { Engine.Destroy(obj, 0f); }
-		public static void Destroy(Object obj, float t) { Engine.Destroy(obj, t); }
-		public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { Engine.DestroyNow(obj); }
-		public static void DestroyObject(Object obj) { Engine.Destroy(obj, 0f); }
-		public static void DestroyObject(Object obj, float t) { Engine.Destroy(obj, t); }
-		public static void DontDestroyOnLoad(Object target) { }
 
 		/// <summary>Components and GameObjects on active objects (disabled behaviours included), in creation order.</summary>
 		public static Object[] FindObjectsOfType(Type type)
@@ -93,14 +75,12 @@ namespace UnityEngine
 			}
 			return null;
 		}
-		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 		#endregion
 	}
 
 	public class ScriptableObject : Object
 	{
 		public ScriptableObject() { }
-		public ScriptableObject(UIntPtr dummy) : base(dummy) { }
 
 		public static ScriptableObject CreateInstance(Type type)
 		{
@@ -109,19 +89,7 @@ namespace UnityEngine
 			Engine.CallMessage(so, "OnEnable");
 			return so;
 		}
-		public static ScriptableObject CreateInstance(string className)
-		{
-			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
-			{
-				Type t = a.GetType(className);
-				if (t != null && typeof(ScriptableObject).IsAssignableFrom(t)) return CreateInstance(t);
-			}
-			Debug.LogWarning("Instance of " + className + " couldn't be created because there is no script with that name.");
-			return null;
-		}
 		public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
-
-		public void SetDirty() { }
 	}
 
 	/// <summary>Instantiate's copy: a GameObject hierarchy with all components; references inside the copy point at the copies.</summary>

@@ -7,8 +7,6 @@ using System.Text;
 
 namespace UnityEngine
 {
-	public class PlayerPrefsException : Exception { public PlayerPrefsException(string error) : base(error) { } }
-
 	/// <summary>File format: one "key TAB type(i|f|s) TAB value" a line, with \\ \t \n \r escaped.</summary>
 	public sealed class PlayerPrefs
 	{
@@ -81,22 +79,18 @@ namespace UnityEngine
 		public static void SetFloat(string key, float value) { Set(key, 'f', value.ToString("R", CultureInfo.InvariantCulture)); }
 		public static void SetString(string key, string value) { Set(key, 's', value ?? ""); }
 
-		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue)
 		{
 			return TryGet(key, 'i', out string s) && int.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out int v) ? v : defaultValue;
 		}
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
 		public static float GetFloat(string key, float defaultValue)
 		{
 			return TryGet(key, 'f', out string s) && float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out float v) ? v : defaultValue;
 		}
-		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue) { return TryGet(key, 's', out string s) ? s : defaultValue; }
 
 		public static bool HasKey(string key) { Load(); return key != null && s_Values.ContainsKey(key); }
 		public static void DeleteKey(string key) { Load(); if (key != null && s_Values.Remove(key)) Write(); }
-		public static void DeleteAll() { Load(); s_Values.Clear(); Write(); }
 		public static void Save() { Load(); Write(); }
 	}
 }

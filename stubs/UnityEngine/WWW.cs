@@ -13,9 +13,6 @@ namespace UnityEngine
 
 		public WWWForm() { }
 		public void AddField(string fieldName, string value) { m_Fields.Add(new KeyValuePair<string, string>(fieldName, value ?? "")); }
-		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
-		public byte[] data { get { return new FormUrlEncodedContent(m_Fields).ReadAsByteArrayAsync().Result; } }
-		public Dictionary<string, string> headers { get { return new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } }; } }
 	}
 
 	/// <summary>The request starts at construction (GET, or a form-urlencoded POST); times out after 10 s.</summary>
@@ -27,20 +24,12 @@ namespace UnityEngine
 		private volatile bool m_Done;
 		private string m_Error;
 		private byte[] m_Bytes = new byte[0];
-		private readonly Dictionary<string, string> m_Headers = new Dictionary<string, string>();
 
 		public WWW(string url) : this(url, (WWWForm)null) { }
 		public WWW(string url, WWWForm form)
 		{
 			m_Url = url;
 			HttpContent content = form != null ? new FormUrlEncodedContent(form.m_Fields) : null;
-			Task.Run(() => Run(content));
-		}
-		public WWW(string url, byte[] postData)
-		{
-			m_Url = url;
-			HttpContent content = postData != null ? new ByteArrayContent(postData) : null;
-			if (content != null) content.Headers.TryAddWithoutValidation("Content-Type", "application/x-www-form-urlencoded");
 			Task.Run(() => Run(content));
 		}
 
@@ -51,11 +40,6 @@ namespace UnityEngine
 				using (HttpResponseMessage resp = content == null ? await s_Client.GetAsync(m_Url) : await s_Client.PostAsync(m_Url, content))
 				{
 					byte[] body = await resp.Content.ReadAsByteArrayAsync();
-					lock (m_Headers)
-					{
-						foreach (KeyValuePair<string, IEnumerable<string>> h in resp.Headers) m_Headers[h.Key.ToUpperInvariant()] = string.Join(",", h.Value);
-						foreach (KeyValuePair<string, IEnumerable<string>> h in resp.Content.Headers) m_Headers[h.Key.ToUpperInvariant()] = string.Join(",", h.Value);
-					}
 					m_Bytes = body;
 					if (!resp.IsSuccessStatusCode) m_Error = (int)resp.StatusCode + " " + resp.ReasonPhrase;
 				}
@@ -65,19 +49,10 @@ namespace UnityEngine
 			finally { m_Done = true; }
 		}
 
-		public string url { get { return m_Url; } }
 		public bool isDone { get { return m_Done; } }
-		public float progress { get { return m_Done ? 1f : 0f; } }
-		public float uploadProgress { get { return m_Done ? 1f : 0f; } }
 		public string error { get { return m_Done ? m_Error : null; } }
-		public byte[] bytes { get { return m_Done ? m_Bytes : new byte[0]; } }
-		public int bytesDownloaded { get { return bytes.Length; } }
 		public string text { get { return m_Done ? Encoding.UTF8.GetString(m_Bytes) : ""; } }
-		public Dictionary<string, string> responseHeaders { get { lock (m_Headers) return new Dictionary<string, string>(m_Headers); } }
 
 		public void Dispose() { }
-
-		public static string EscapeURL(string s) { return Uri.EscapeDataString(s ?? ""); }
-		public static string UnEscapeURL(string s) { return Uri.UnescapeDataString(s ?? ""); }
 	}
 }

@@ -15,17 +15,11 @@ public static class AudioController
 	{
 		Played.Add(audioID);
 		Console.WriteLine("[Audio] " + audioID + " volume " + AudioListener.volume.ToString(CultureInfo.InvariantCulture));
-		return new AudioObject(audioID);
+		return new AudioObject();
 	}
 }
 
-/// <summary>What AudioController.Play returns: here just the id played.</summary>
+/// <summary>What AudioController.Play returns: here an empty handle.</summary>
 public class AudioObject
 {
-	public readonly string audioID;
-
-	public AudioObject(string a_AudioID)
-	{
-		audioID = a_AudioID;
-	}
 }

@@ -5,9 +5,9 @@ namespace Holoville.HOTween
 	public enum EaseType
 	{
 		Linear,
-		EaseInQuad, EaseOutQuad, EaseInOutQuad,
+		EaseOutQuad, EaseInOutQuad,
 		EaseInCubic, EaseOutCubic, EaseInOutCubic,
-		EaseInQuart, EaseOutQuart, EaseInOutQuart
+		EaseInQuart
 	}
 
 	/// <summary>How a looping tween or sequence starts each new loop.</summary>

@@ -79,15 +79,12 @@ namespace Holoville.HOTween
 			float x = a_Duration <= 0f ? 1f : Math.Min(1f, Math.Max(0f, a_Time / a_Duration));
 			switch (a_Ease)
 			{
-				case EaseType.EaseInQuad: return In(x, 2);
 				case EaseType.EaseOutQuad: return Out(x, 2);
 				case EaseType.EaseInOutQuad: return InOut(x, 2);
 				case EaseType.EaseInCubic: return In(x, 3);
 				case EaseType.EaseOutCubic: return Out(x, 3);
 				case EaseType.EaseInOutCubic: return InOut(x, 3);
 				case EaseType.EaseInQuart: return In(x, 4);
-				case EaseType.EaseOutQuart: return Out(x, 4);
-				case EaseType.EaseInOutQuart: return InOut(x, 4);
 				default: return x;
 			}
 		}

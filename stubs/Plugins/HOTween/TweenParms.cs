@@ -48,19 +48,6 @@ namespace Holoville.HOTween
 			return this;
 		}
 
-		/// <summary>-1 loops forever.</summary>
-		public TweenParms Loops(int p_loops)
-		{
-			return Loops(p_loops, loopType);
-		}
-
-		public TweenParms Loops(int p_loops, LoopType p_loopType)
-		{
-			loops = p_loops;
-			loopType = p_loopType;
-			return this;
-		}
-
 		/// <summary>Adds a callback run after every value update.</summary>
 		public TweenParms OnUpdate(TweenDelegate.TweenCallback p_function)
 		{

@@ -10,7 +10,6 @@ public class UIAnchor : MonoBehaviour
 	public enum Side { BottomLeft, Left, TopLeft, Top, TopRight, Right, BottomRight, Bottom, Center }
 
 	public Side side = Side.Center;
-	public bool runOnlyOnce = true;
 	public Vector2 relativeOffset = Vector2.zero;
 	public Vector2 pixelOffset = Vector2.zero;
 }

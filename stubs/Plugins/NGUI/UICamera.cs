@@ -8,7 +8,6 @@ public class UICamera : MonoBehaviour
 {
 	public float mouseClickThreshold = 10f;
 	public float touchDragThreshold = 40f;
-	public float touchClickThreshold = 40f;
 
 	/// <summary>Sends funcName (with obj) to go, if go is active; no receiver needed.</summary>
 	public static void Notify(GameObject go, string funcName, object obj)

@@ -13,12 +13,4 @@ public class UIEventListener : MonoBehaviour
 	void OnClick() { if (onClick != null) onClick(gameObject); }
 
 	void OnPress(bool isPressed) { if (onPress != null) onPress(gameObject, isPressed); }
-
-	/// <summary>The listener on go, added if missing.</summary>
-	public static UIEventListener Get(GameObject go)
-	{
-		UIEventListener listener = go.GetComponent<UIEventListener>();
-		if (listener == null) listener = go.AddComponent<UIEventListener>();
-		return listener;
-	}
 }

@@ -4,8 +4,8 @@ using UnityEngine;
 /// <summary>Text widget. The text stays a plain string; nothing is rasterised.</summary>
 public class UILabel : UIWidget
 {
-	public enum Overflow { ShrinkContent, ClampContent, ResizeFreely, ResizeHeight }
-	public enum Crispness { Never, OnDesktop, Always }
+	public enum Overflow { ShrinkContent, ResizeFreely }
+	public enum Crispness { Never, Always }
 
 	string mText = "";
 	int mFontSize = 16;

@@ -3,7 +3,7 @@
 /// <summary>Atlas sprite widget; only its draw type and size matter here.</summary>
 public class UISprite : UIWidget
 {
-	public enum Type { Simple, Sliced, Tiled, Filled }
+	public enum Type { Simple, Sliced }
 
 	Type mType = Type.Simple;
 

@@ -25,9 +25,6 @@ public class UIWidget : MonoBehaviour
 
 	public virtual Material material { get; set; }
 
-	/// <summary>Host-facing: the geometry the last OnFill built (verts, uvs, cols).</summary>
-	public UIGeometry geometry { get { return mGeom; } }
-
 	public Color color
 	{
 		get { return mColor; }
@@ -56,12 +53,6 @@ public class UIWidget : MonoBehaviour
 	{
 		get { return mHeight; }
 		set { if (mHeight != value) { mHeight = value; MarkAsChanged(); } }
-	}
-
-	public Pivot pivot
-	{
-		get { return mPivot; }
-		set { if (mPivot != value) { mPivot = value; MarkAsChanged(); } }
 	}
 
 	public bool hasBoxCollider { get { return GetComponent<BoxCollider>() != null; } }
