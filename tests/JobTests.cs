@@ -149,9 +149,10 @@ public sealed class JobTests : IDisposable
 			g.Key(KeyCode.Escape);
 			g.WaitForState(S.DailySelect);
 			Host.Wait(1f);
-			string day = OnlineManager.GetDayNameShort(OnlineManager.Instance.GetTodaysDayID());
+			int today = OnlineManager.Instance.GetTodaysDayID();
+			string day = OnlineManager.GetDayNameShort(today);
 			int sets = OnlineManager.Instance.progression._Stages.Length;
-			Assert.InRange(sets, 1, 3);
+			Assert.Equal(Mathf.Clamp((int)XElement.Load(themes).Element("_week_day_num_sets").Elements().ElementAt(today), 1, 3), sets);
 			for (int i = 0; i < sets; i++)
 				Assert.Equal(day + (char)('A' + i), GameObject.Find("DailyStage" + i).GetComponent<StageButton>().label.text);
 			string saved = Path.Combine(g.DataDir, ThemeManager._filename + ".xml");

@@ -18,12 +18,11 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>Screen maths from orthographicSize (or fieldOfView), Screen size and the camera's transform; looks down +z.</summary>
+	/// <summary>Screen maths (orthographic only) from orthographicSize, Screen size and the camera's transform; looks down +z.</summary>
 	public sealed class Camera : Behaviour
 	{
 		public bool orthographic = true;
 		public float orthographicSize = 5f;
-		public float fieldOfView = 60f;
 		public Color backgroundColor = new Color(0.192156866f, 0.3019608f, 0.474509805f, 0f);
 		[System.NonSerialized] private float m_Aspect = -1f;
 
@@ -55,16 +54,15 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>World units per screen pixel at the given depth in front of the camera.</summary>
-		private float UnitsPerPixel(float depth)
+		/// <summary>World units per screen pixel (orthographic: the same at every depth).</summary>
+		private float UnitsPerPixel()
 		{
-			float halfHeight = orthographic ? orthographicSize : depth * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
-			return 2f * halfHeight / Screen.height;
+			return 2f * orthographicSize / Screen.height;
 		}
 
 		public Vector3 ScreenToWorldPoint(Vector3 p)
 		{
-			float u = UnitsPerPixel(p.z);
+			float u = UnitsPerPixel();
 			Vector3 local = new Vector3((p.x - Screen.width * 0.5f) * u, (p.y - Screen.height * 0.5f) * u, p.z);
 			Transform t = transform;
 			return t.position + t.rotation * local;
@@ -74,7 +72,7 @@ namespace UnityEngine
 		{
 			Transform t = transform;
 			Vector3 local = Quaternion.Inverse(t.rotation) * (p - t.position);
-			float u = UnitsPerPixel(local.z);
+			float u = UnitsPerPixel();
 			if (u == 0f) u = 1f;
 			return new Vector3(local.x / u + Screen.width * 0.5f, local.y / u + Screen.height * 0.5f, local.z);
 		}

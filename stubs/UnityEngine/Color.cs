@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine written for this game (plain, no rendering): Color and Color32.
-using System;
 
 namespace UnityEngine
 {

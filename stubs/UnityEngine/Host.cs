@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine written for this game (plain, no rendering): the frame loop the host steps, messages, coroutines, Invoke, Destroy.
+// Stand-in for the Unity engine written for this game (plain, no rendering): the frame loop the host steps, messages, coroutines, Destroy.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -99,10 +99,6 @@ namespace UnityEngine
 
 	public sealed class MeshRenderer : Renderer { }
 
-	public sealed class Shader : Object
-	{
-	}
-
 	public class Material : Object
 	{
 		public Material(Material source)
@@ -110,7 +106,6 @@ namespace UnityEngine
 			name = source.name;
 		}
 		public Material(string contents) { }
-
 	}
 
 	public enum FontStyle { Normal = 0 }
