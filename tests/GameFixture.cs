@@ -12,7 +12,7 @@ using Xunit;
 /// </summary>
 public sealed class GameFixture : IDisposable
 {
-	public readonly string DataDir = Path.Combine(Path.GetTempPath(), "lyne-tests-" + Guid.NewGuid().ToString("N"));
+	public readonly string DataDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 
 	public GameFixture()
 	{

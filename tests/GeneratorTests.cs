@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -160,6 +159,27 @@ public class GeneratorTests
 		Assert.Equal(4, wide.size_x);
 		Assert.Equal(3, wide.size_y);
 		RuleBoards.Replay(gb, wide, solution, "wide");
+
+		// more visits than cells: MULTI cells needed, but no more of them than allowed
+		for (int seed = 0; seed < 10; seed++)
+		{
+			for (int maxMulti = 0; maxMulti <= 1; maxMulti++)
+			{
+				BoardLayout tight = BoardGenerator.Generate(3, 3, new[] { 8, 8, 0 }, 4, maxMulti, seed, out success, out solution);
+				RuleBoards.Replay(gb, tight, solution, "tight " + maxMulti + " seed " + seed);
+				Assert.True(Array.FindAll(tight.layout, c => c.type == BoardCell.CellType.MULTI).Length <= maxMulti, RuleBoards.Text(tight));
+			}
+		}
+
+		// a theme that may not grow stays at its smallest size
+		GenTheme fixedSize = new GenTheme();
+		fixedSize.size_min = new IntVector2(3, 3); fixedSize.size_max = new IntVector2(4, 8);
+		fixedSize.lyne_size_increase = 0;
+		for (int seed = 0; seed < 10; seed++)
+		{
+			BoardLayout b = fixedSize.GenerateBoard(seed);
+			Assert.Equal("3x3", b.size_x + "x" + b.size_y);
+		}
 
 		// a theme with nonsense ranges (no colours, min > max, sizes off the limits, no crossings)
 		GenTheme odd = new GenTheme();

@@ -11,7 +11,7 @@ public class ProgressTests
 {
 	static string NewDir()
 	{
-		return Path.Combine(Path.GetTempPath(), "lyne-rules-" + Guid.NewGuid().ToString("N"));
+		return Path.Combine(Path.GetTempPath(), "game-rules-" + Guid.NewGuid().ToString("N"));
 	}
 
 	/// <summary>Empties the scene and points the save folder at a_Dir.</summary>
@@ -224,13 +224,17 @@ public class ProgressTests
 	[Fact]
 	public void DailyLevelsGenerateFromTheLocalThemesAndRepeatForTheDay()
 	{
-		// the stand-in server must be down, so the local theme list is what is used
-		using (TcpClient probe = new TcpClient())
+		// the stand-in server must be down (another run's may still be closing), so the local theme list is used
+		bool listening = true;
+		for (int i = 0; i < 20 && listening; i++)
 		{
-			bool listening = true;
-			try { probe.Connect("127.0.0.1", 8000); } catch (SocketException) { listening = false; }
-			Assert.False(listening, "something listens on 127.0.0.1:8000");
+			using (TcpClient probe = new TcpClient())
+			{
+				try { probe.Connect("127.0.0.1", 8000); System.Threading.Thread.Sleep(500); }
+				catch (SocketException) { listening = false; }
+			}
 		}
+		Assert.False(listening, "something listens on 127.0.0.1:8000");
 
 		string dir = NewDir();
 		string first = DailyLevels(dir);

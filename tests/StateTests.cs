@@ -13,7 +13,7 @@ public class StateTests
 	static GSM LoggedGsm(List<string> log)
 	{
 		Host.Reset();
-		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "lyne-rules-" + Guid.NewGuid().ToString("N"));
+		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-rules-" + Guid.NewGuid().ToString("N"));
 		GSM gsm = new GameObject("GSM").AddComponent<GSM>();
 		foreach (GSM.GameState s in All)
 			Watch(gsm[s], s.ToString(), log);
