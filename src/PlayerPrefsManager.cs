@@ -86,13 +86,7 @@ class PlayerPrefsManager : MonoSingleton<PlayerPrefsManager>
 
 	public int CountLevelsCompleteInStage(int a_Stage)
 	{
-		int count = 0;
-		for(int i = 0; i < StateGame.MAX_STAGE_LEVEL; ++i)
-		{
-			if(IsLevelComplete(a_Stage, i))
-				count++;
-		}
-		return count;
+		return CountLevelsComplete(_key_level, a_Stage);
 	}
 
 	public bool IsStageComplete(int a_Stage)
@@ -121,10 +115,16 @@ class PlayerPrefsManager : MonoSingleton<PlayerPrefsManager>
 
 	public int CountLevelsCompleteInDailyStage(int a_Stage)
 	{
+		return CountLevelsComplete(_key_daily_level, a_Stage);
+	}
+
+	// levels 0..MAX_STAGE_LEVEL-1 of the stage marked complete under the key prefix
+	int CountLevelsComplete(string a_Key, int a_Stage)
+	{
 		int count = 0;
 		for(int i = 0; i < StateGame.MAX_STAGE_LEVEL; ++i)
 		{
-			if(IsDailyLevelComplete(a_Stage, i))
+			if(GetBool(a_Key + a_Stage + "_" + i))
 				count++;
 		}
 		return count;
