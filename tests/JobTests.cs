@@ -144,7 +144,8 @@ public sealed class JobTests : IDisposable
 			g.Returning(2);
 			g.Key(KeyCode.DownArrow);
 			g.WaitForState(S.DailySelect);
-			Assert.True(GameFixture.WaitFor(() => OnlineManager.Instance.generationComplete, 120f), Scene.Show());
+			// the requests are real HTTP and frames run faster than real time: each frame gets a millisecond
+			Assert.True(GameFixture.WaitFor(() => { System.Threading.Thread.Sleep(1); return OnlineManager.Instance.generationComplete; }, 120f), Scene.Show());
 			g.WaitForState(S.DailyQuestion);										// first visit
 			g.Key(KeyCode.Escape);
 			g.WaitForState(S.DailySelect);

@@ -208,7 +208,7 @@ public class ProgressTests
 		Host.Wait(1f);
 		MonoSingleton<GSM>.Instance.PushState(GSM.GameState.DailySelect);
 		OnlineManager online = MonoSingleton<OnlineManager>.Instance;
-		for (int i = 0; i < 3000 && !online.generationComplete; i++) Host.Step();
+		for (int i = 0; i < 3000 && !online.generationComplete; i++) { Host.Step(); System.Threading.Thread.Sleep(1); }	// real HTTP needs real time
 		Assert.True(online.generationComplete);
 		StringBuilder sb = new StringBuilder();
 		foreach (Stage stage in online.progression._Stages)
