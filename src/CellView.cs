@@ -65,6 +65,15 @@ public class CellView : MonoBehaviour
     {
         _enabled = false;
     }
+
+    private void OnDestroy()
+    {
+        if (MonoSingleton<InputOrientation>.Exists) MonoSingleton<InputOrientation>.Instance.EventOrientationChanged -= OnOrientationChanged;
+        if (MonoSingleton<TargetManager>.Exists) MonoSingleton<TargetManager>.Instance.EventGridUpdated -= OnGridUpdated;
+        if (MonoSingleton<TargetManager>.Exists) MonoSingleton<TargetManager>.Instance.EventTargetTouched -= OnTargetTouched;
+        if (MonoSingleton<GameView>.Exists) MonoSingleton<GameView>.Instance.EventPaletteSwapped -= OnPaletteSwapped;
+        if (MonoSingleton<StateGame>.Exists) MonoSingleton<StateGame>.Instance.EventEndingLevelEnter -= OnGameEndEnter;
+    }
     #endregion
 
     private void OnGridUpdated()

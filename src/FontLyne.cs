@@ -30,6 +30,8 @@ public class FontLyne : MonoBehaviour
 	
 	private void Awake()
 	{
+		_Label		= GetComponent<UILabel>();
+		
 		// If UIUtil is already sized, apply the font now. Otherwise wait for its event. Start and
 		// UpdateFont retry this lookup if the root has no UIUtil yet.
 		_UIutil = transform.root.GetComponent<UIUtil>();
@@ -44,8 +46,6 @@ public class FontLyne : MonoBehaviour
 				_UIutil.EventSizesSetUp += OnSizesSetup;
 			}
 		}
-		
-		_Label		= GetComponent<UILabel>();
 		
 		_Label.enabled = true;
 		_Label.alpha = 1.0f;
@@ -79,8 +79,8 @@ public class FontLyne : MonoBehaviour
 	{
 		if(MonoSingleton<Grid>.Exists)
 		{
-			MonoSingleton<Grid>.Instance.EventOnCameraOrthAnimStart -= OnOrthStart;
-			MonoSingleton<Grid>.Instance.EventOnCameraOrthAnimComplete -= OnOrthComplete;
+			MonoSingleton<Grid>.Instance.EventOnCameraOrthAnimStart += OnOrthStart;
+			MonoSingleton<Grid>.Instance.EventOnCameraOrthAnimComplete += OnOrthComplete;
 		}
 	}
 	

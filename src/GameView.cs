@@ -443,7 +443,7 @@ public class GameView : MonoSingleton<GameView>
         parms.OnComplete(OnAnimateComplete);
         if (onComplete != null)
         {
-            parms.OnComplete(onComplete);
+            parms.OnComplete(delegate { OnAnimateComplete(); onComplete(); });
         }
 		
 		// On first boot this slide takes 0.7 s instead of 0.35 s.

@@ -83,8 +83,9 @@ public class GridLinesView : MonoBehaviour {
 	// =========================================
 	void OnPaletteSwapped()
 	{
-		// Rebuilds at full alpha from the new palette and refreshes the colour cache.
+		// Rebuilds from the new palette, refreshes the colour cache and keeps the current fade.
 		InitMesh();
+		OnColourTweenUpdate();
 	}
 
 	// =========================================

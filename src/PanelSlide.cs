@@ -69,6 +69,8 @@ public class PanelSlide : MonoBehaviour
 	
 	void AnimateIn()
 	{
+		if(_tweener != null)
+			_tweener.Kill();
 		TweenParms parm = new TweenParms();
 		parm.NewProp("localPosition", Vector3.zero);
 		parm.Ease(EaseType.EaseInOutCubic);
@@ -78,6 +80,8 @@ public class PanelSlide : MonoBehaviour
 	
 	void AnimateOut()
 	{
+		if(_tweener != null)
+			_tweener.Kill();
 		Vector3 dest = GetStartPos();
 		TweenParms parm = new TweenParms();
 		parm.NewProp("localPosition", dest);

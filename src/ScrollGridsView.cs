@@ -101,8 +101,8 @@ public class ScrollGridsView : MonoBehaviour
 		
 		foreach( int indx in _grids.Keys )
 		{
-			// Page edges in clip space, measured from the first page ever created, so the offset
-			// stays right even after that page is released.
+			// Page edges in clip space, measured from the first page created since the last show,
+			// so the offset stays right even after that page is released.
 			float bound_leftt = pos + (indx - _firstGridIndx) * _gridLen;
 			float bound_right = bound_leftt + _gridLen;
 			
@@ -206,6 +206,7 @@ public class ScrollGridsView : MonoBehaviour
 		_vGridOffest = Horisontal ? new Vector3(_gridLen, 0, 0) : new Vector3(0, -_gridLen, 0);
 		
 		_itemsCount = itemsCount;
+		firstGridExists = false;
 		
 		GridData data = CreateGridGameObject(0);
 			
@@ -219,6 +220,13 @@ public class ScrollGridsView : MonoBehaviour
 	{
 		// Integer division maps an item to its page: item 30 with 12 items per page is page 2.
 		int gridIndx = indexToFocusOn / m_iGridItemsCount;
+		
+		// Pages of an earlier show are released first, as in Show(int).
+		foreach( int key in new List<int>(_grids.Keys) )
+		{
+			DestroyGrid(key);
+		}
+		firstGridExists = false;
 			
 		_itemsCount = itemsCount;
 		

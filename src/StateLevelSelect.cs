@@ -95,6 +95,7 @@ public class StateLevelSelect : MonoSingleton<StateLevelSelect>
 		if( MonoSingleton<StateGame>.Instance.gameType == StateGame.GameType.Generate )
 		{
 			MonoSingleton<GSM>.Instance.PushState( GSM.GameState.Game );
+			return;
 		}
 
 		//Keyboard

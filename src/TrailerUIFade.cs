@@ -39,6 +39,7 @@ public class TrailerUIFade : MonoBehaviour
 
 	private void OnGameExit()
 	{
+		MonoSingleton<StateGame>.Instance.EventLevelLoaded -= OnLevelLoaded;
 		if(_Active)
 			{
 				_Active = false;

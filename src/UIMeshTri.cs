@@ -63,6 +63,14 @@ public class UIMeshTri : UICustomMesh
         }
     }
 
+    private void OnDestroy()
+    {
+        if (MonoSingleton<Grid>.Exists)
+            MonoSingleton<Grid>.Instance.EventOnCameraOrthUpdate -= this.OnOrthUpdate;
+        if (this._UIutil != null)
+            this._UIutil.EventSizesSetUp -= this.OnSizesSetUp;
+    }
+
 	public float GetPixelHeight()
 	{
 		return this.cellPixelHeight;

@@ -26,6 +26,12 @@ public class UIOrientationRotate : MonoBehaviour
         MonoSingleton<InputOrientation>.Instance.EventOrientationChanged += this.OnOrientationChanged;
     }
 
+    private void OnDestroy()
+    {
+        if (MonoSingleton<InputOrientation>.Exists)
+            MonoSingleton<InputOrientation>.Instance.EventOrientationChanged -= this.OnOrientationChanged;
+    }
+
     private void OnOrientationChanged()
     {
         // make sure not in case we are not done

@@ -51,8 +51,11 @@ public sealed class JobTests : IDisposable
 	{
 		GameFixture.Prefs.SetLevelComplete(0, 0);
 		g.Returning();
+		int slidesEnded = 0;
+		GameView.Instance.EventUIAnimationComplete += () => slidesEnded++;
 		g.Key(KeyCode.Return, 1.5f);
 		Assert.True(g.Is(S.StageSelect));
+		Assert.Equal(2, slidesEnded);												// the menu's slide out, then the list's in
 		g.Key(KeyCode.Return, 1.5f);												// stage 1 by key
 		Assert.True(g.Is(S.LevelSelect));
 		g.Key(KeyCode.Escape, 1.5f);
@@ -96,7 +99,12 @@ public sealed class JobTests : IDisposable
 		Assert.True(g.Is(S.Pause));
 		g.Click("Resume");
 		Assert.True(g.Is(S.Game));
-		g.Key(KeyCode.Escape);
+		PanelSlide pauseSlide = (PanelSlide)UnityEngine.Object.FindObjectOfType(typeof(PanelSlide));
+		int hidden = 0;
+		pauseSlide.EventHideAnimFinished += () => hidden++;
+		g.Key(KeyCode.Escape);														// again, while the pause still slides off
+		Host.Wait(0.5f);
+		Assert.Equal(0, hidden);
 		g.Click("ReturnToMenu");
 		g.WaitForState(S.LevelSelect);
 		g.Key(KeyCode.Escape, 1.5f);

@@ -55,9 +55,10 @@ namespace Holoville.HOTween
 			return this;
 		}
 
-		/// <summary>Adds a callback run when the tween ends; every added callback runs, in order.</summary>
+		/// <summary>Sets the callback run when the tween ends; a later call replaces an earlier one.</summary>
 		public TweenParms OnComplete(TweenDelegate.TweenCallback p_function)
 		{
+			onComplete.Clear();
 			if (p_function != null) onComplete.Add(p_function);
 			return this;
 		}
