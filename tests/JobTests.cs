@@ -7,7 +7,7 @@ using UnityEngine;
 using Xunit;
 using S = GSM.GameState;
 
-/// <summary>One test per job of the game (GAPS.md section 8), played through the example's scene.</summary>
+/// <summary>One test per job of the game, played through the example's scene.</summary>
 public sealed class JobTests : IDisposable
 {
 	readonly GameFixture g = new GameFixture();
@@ -15,7 +15,7 @@ public sealed class JobTests : IDisposable
 	public void Dispose() { g.Dispose(); }
 
 	[Fact]
-	public void Job01_Start_MenuFirstBootGoesToLevelOne_EscapeQuits()
+	public void Start_MenuFirstBootGoesToLevelOne_EscapeQuits()
 	{
 		Assert.True(g.Is(S.Menu));
 		Assert.False(StateMenu.Instance._btn_daily.activeInHierarchy);		// no trytes yet
@@ -31,7 +31,7 @@ public sealed class JobTests : IDisposable
 	}
 
 	[Fact]
-	public void Job02_PlayLevel_SolvingMovesOnAndIsSaved()
+	public void PlayLevel_SolvingMovesOnAndIsSaved()
 	{
 		g.Key(KeyCode.Return);
 		g.WaitForBoard();
@@ -47,7 +47,7 @@ public sealed class JobTests : IDisposable
 	}
 
 	[Fact]
-	public void Job03_StageAndLevelSelect_ByKeysAndClicks()
+	public void StageAndLevelSelect_ByKeysAndClicks()
 	{
 		GameFixture.Prefs.SetLevelComplete(0, 0);
 		g.Returning();
@@ -71,7 +71,7 @@ public sealed class JobTests : IDisposable
 	}
 
 	[Fact]
-	public void Job04_GeneratedPlay_RandomPresetPlaysOnToAnotherLevel()
+	public void GeneratedPlay_RandomPresetPlaysOnToAnotherLevel()
 	{
 		g.Returning();
 		g.Key(KeyCode.Return, 1.5f);
@@ -88,7 +88,7 @@ public sealed class JobTests : IDisposable
 	}
 
 	[Fact]
-	public void Job05_Pause_ResumeLeaveAndMuteKept()
+	public void Pause_ResumeLeaveAndMuteKept()
 	{
 		g.Returning();
 		g.Key(KeyCode.Return, 1.5f);
@@ -118,7 +118,7 @@ public sealed class JobTests : IDisposable
 	}
 
 	[Fact]
-	public void Job06_FinishStage_RewardsTrytesAndUnlocks()
+	public void FinishStage_RewardsTrytesAndUnlocks()
 	{
 		for (int i = 0; i < 24; i++) GameFixture.Prefs.SetLevelComplete(0, i);
 		g.Returning();
@@ -143,7 +143,7 @@ public sealed class JobTests : IDisposable
 	}
 
 	[Fact]
-	public void Job07_Daily_SetsForTodayFromTheServersThemeList()
+	public void Daily_SetsForTodayFromTheServersThemeList()
 	{
 		string themes = Path.Combine(Path.GetDirectoryName(typeof(LevelServer).Assembly.Location), "themelist.xml");
 		HttpListener server = LevelServer.Start(8000, themes);
@@ -171,7 +171,7 @@ public sealed class JobTests : IDisposable
 	}
 
 	[Fact]
-	public void Job08_Palette_SecondPaletteRecoloursAndIsKept()
+	public void Palette_SecondPaletteRecoloursAndIsKept()
 	{
 		g.Returning(5);
 		GameView view = GameView.Instance;
@@ -186,7 +186,7 @@ public sealed class JobTests : IDisposable
 	}
 
 	[Fact]
-	public void Job09_TryteView_SelectingAnItemShowsItsName()
+	public void TryteView_SelectingAnItemShowsItsName()
 	{
 		g.Returning(50);
 		g.Key(KeyCode.Space);
@@ -202,7 +202,7 @@ public sealed class JobTests : IDisposable
 	}
 
 	[Fact]
-	public void Job10_About_OpensAndComesBack()
+	public void About_OpensAndComesBack()
 	{
 		g.Returning(5);
 		g.Key(KeyCode.UpArrow, 1.5f);
@@ -212,7 +212,7 @@ public sealed class JobTests : IDisposable
 	}
 
 	[Fact]
-	public void Job11_TitleCodes_AddTrytes()
+	public void TitleCodes_AddTrytes()
 	{
 		foreach (char c in "NNYYLLEE") g.Click(c.ToString());
 		Assert.Equal(20, GameFixture.Trytes.GetTryteCount());
@@ -221,7 +221,7 @@ public sealed class JobTests : IDisposable
 	}
 
 	[Fact]
-	public void Job12_Music_NotePerCellTouched_SilentWhenMuted()
+	public void Music_NotePerCellTouched_SilentWhenMuted()
 	{
 		g.Key(KeyCode.Return);
 		g.WaitForBoard();
