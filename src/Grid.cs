@@ -330,7 +330,6 @@ public class Grid : MonoSingleton<Grid>
 
 	private void SetUpGridDic() {
 		// Custom grid matrix
-		_CustomGridMat = Matrix4x4.identity;
 		Vector2 grid = new Vector2(_CustomGridSize.x, _CustomGridSize.y);
 
 		// Get world matrix

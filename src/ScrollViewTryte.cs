@@ -97,7 +97,7 @@ public class ScrollViewTryte : MonoBehaviour
         transform.localPosition = Vector3.zero;
 
         // create and set clip range
-        Vector4 clip_range = _panel.clipRange; ;
+        Vector4 clip_range = _panel.clipRange;
         clip_range.x = 0;
         clip_range.y = 0;
         // Width and height of the clip area are the pixel distance between the grid corners (-1,

@@ -65,7 +65,6 @@ public class UIMeshMute : UICustomMesh
 		if (null == _UIutil)
 		{
 			_UIutil = transform.root.GetComponent< UIUtil >();
-            _UIutil = transform.root.GetComponent<UIUtil>();
             if (null != _UIutil)
 				_UIutil.EventSizesSetUp += OnSizesSetUp;
 			return;
@@ -93,8 +92,6 @@ public class UIMeshMute : UICustomMesh
 		Vector3 v = Vector3.zero;
 		for( int i = 0; i < _verts.size; i++) {
 			v = _verts[i];
-			v.y = Mathf.RoundToInt( v.y );
-						
 			v.y = Mathf.RoundToInt( v.y );
 			verts.Add( v );
 			cols.Add( _colPkg );

@@ -58,7 +58,6 @@ public class UIMeshRect : UICustomMesh
 		if (null == _UIutil)
 		{
 			_UIutil = transform.root.GetComponent< UIUtil >();
-            _UIutil = transform.root.GetComponent<UIUtil>();
             if (null != _UIutil)
 				_UIutil.EventSizesSetUp += OnSizesSetUp;
 			return;
@@ -99,7 +98,6 @@ public class UIMeshRect : UICustomMesh
 			v.x *= scale_vec.x;
 			v.y *= scale_vec.y;
 			v.y = Mathf.RoundToInt( v.y );
-            v.y = Mathf.RoundToInt( v.y );
 			verts.Add( v );
 			cols.Add( _colPkg );
 		}

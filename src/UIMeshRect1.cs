@@ -84,7 +84,6 @@ public class UIMeshRect1 : UICustomMesh
 		if (this._UIutil == null)
 		{
 			this._UIutil = base.transform.root.GetComponent<UIUtil>();
-			this._UIutil = base.transform.root.GetComponent<UIUtil>();
 			if (this._UIutil != null)
 			{
 				this._UIutil.EventSizesSetUp += this.OnSizesSetUp;
@@ -117,7 +116,6 @@ public class UIMeshRect1 : UICustomMesh
 			item.x *= this.scale_vec.x;
 			item.y *= this.scale_vec.y;
 			// Only y is snapped to whole units; x keeps its scaled fractional value.
-			item.y = (float)Mathf.RoundToInt(item.y);
 			item.y = (float)Mathf.RoundToInt(item.y);
 			verts.Add(item);
 			cols.Add(color2);

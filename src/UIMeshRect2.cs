@@ -72,7 +72,6 @@ public class UIMeshRect2 : UICustomMesh
 		if (this._UIutil == null)
 		{
 			this._UIutil = base.transform.root.GetComponent<UIUtil>();
-			this._UIutil = base.transform.root.GetComponent<UIUtil>();
 			if (this._UIutil != null)
 			{
 				this._UIutil.EventSizesSetUp += this.OnSizesSetUp;
@@ -102,7 +101,6 @@ public class UIMeshRect2 : UICustomMesh
 		for (int i = 0; i < this._verts.size; i++)
 		{
 			item = this._verts[i];
-			item.y = (float)Mathf.RoundToInt(item.y);
 			item.y = (float)Mathf.RoundToInt(item.y);
 			verts.Add(item);
 			cols.Add(color2);
