@@ -248,7 +248,7 @@ public class Grid : MonoSingleton<Grid>
 		float gridDiv = (grid.x * 0.5f * _GridScale) / horOrth;
 		float targetOrth = gameCamera.orthographicSize * gridDiv;
 		setOrth = targetOrth;
-		if (setOrth < (grid.y * 0.5 * (double)_GridScale)) // ** gridScale **
+		if (setOrth < (grid.y * 0.5 * _GridScale)) // ** gridScale **
 		{
 			gridDiv = (grid.y * 0.5f * _GridScale) / setOrth;
 			targetOrth *= gridDiv;

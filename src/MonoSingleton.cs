@@ -36,7 +36,7 @@ class MonoSingleton<T> : MonoBehaviour where T : MonoBehaviour
 					_Instance = new GameObject(typeof(T).Name).AddComponent<T>();
 			}
 
-			MonoSingleton<T> single = ((object)_Instance) as MonoSingleton<T>;
+			MonoSingleton<T> single = _Instance as MonoSingleton<T>;
 			if(single != null && !single._IsInitialised)
 			{
 				// set first, so an Init that reaches Instance again does not rerun it

@@ -474,7 +474,7 @@ public class OnlineManager : MonoSingleton<OnlineManager>, IUnitySerializable
 					var xmlData = sReturn[2];
 					
 					// Deserialize Data
-					ThemeList new_theme_list = (ThemeList)SerializeHelper.DeserializeObject<ThemeList>(xmlData);
+					ThemeList new_theme_list = SerializeHelper.DeserializeObject<ThemeList>(xmlData);
 					if(new_theme_list != null){
 						ThemeManager.Instance.SetThemeList(new_theme_list);
 						ThemeManager.SaveThemeList(new_theme_list);

@@ -38,7 +38,7 @@ public class UIBorder : MonoBehaviour {
         this._right_trans = this.right.transform;
 
         // Anchors are collected once here, so any UIAnchor created after Awake is never offset.
-        this._scene_anchors = UnityEngine.Object.FindObjectsOfType<UIAnchor>() as UIAnchor[];
+        this._scene_anchors = UnityEngine.Object.FindObjectsOfType<UIAnchor>();
     }
 
     void Start() {

@@ -93,7 +93,7 @@ public class UIMeshCell : UICustomMesh
 		
 		// The pixel pad is turned into cell units so it adds to buttonWidth; with a pad of 10 and
 		// a height of 50 the width grows by 0.2.
-		float toPixels = (float)buttonSizePixelPad.x / cellPixelHeight;
+		float toPixels = buttonSizePixelPad.x / cellPixelHeight;
 		GameView.BuildButtonVerts( buttonWidth + toPixels, buttonHeight, ref _Verts);
 		
 		for( int i = 0; i < _Verts.size; i++)

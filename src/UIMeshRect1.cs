@@ -116,7 +116,7 @@ public class UIMeshRect1 : UICustomMesh
 			item.x *= this.scale_vec.x;
 			item.y *= this.scale_vec.y;
 			// Only y is snapped to whole units; x keeps its scaled fractional value.
-			item.y = (float)Mathf.RoundToInt(item.y);
+			item.y = Mathf.RoundToInt(item.y);
 			verts.Add(item);
 			cols.Add(color2);
 		}

@@ -101,7 +101,7 @@ public class UIMeshRect2 : UICustomMesh
 		for (int i = 0; i < this._verts.size; i++)
 		{
 			item = this._verts[i];
-			item.y = (float)Mathf.RoundToInt(item.y);
+			item.y = Mathf.RoundToInt(item.y);
 			verts.Add(item);
 			cols.Add(color2);
 		}

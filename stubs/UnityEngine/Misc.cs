@@ -64,7 +64,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				if (m_Mesh != null && !m_OwnsMesh) { m_Mesh = (Mesh)Instantiate(m_Mesh); m_OwnsMesh = true; }
+				if (m_Mesh != null && !m_OwnsMesh) { m_Mesh = Instantiate(m_Mesh); m_OwnsMesh = true; }
 				return m_Mesh;
 			}
 			set { m_Mesh = value; m_OwnsMesh = true; }

@@ -25,7 +25,7 @@ public class SpawnPool : MonoBehaviour
 		}
 		if (inst == null)
 		{
-			inst = ((GameObject)Object.Instantiate(prefab.gameObject)).transform;
+			inst = Object.Instantiate(prefab.gameObject).transform;
 			_prefabOf[inst] = prefab;
 		}
 		if (inst.parent != transform)
