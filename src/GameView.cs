@@ -101,7 +101,7 @@ public class GameView : MonoSingleton<GameView>
 	{
 		// 0.75 * 0.75 = 0.5625. This is the cell scale applied twice, the same size used for the
 		// square cell quads.
-		float cellcent_to_top_right = 0.75f*0.75f;
+		float cellcent_to_top_right = _Scale*_Scale;
 		// This is the distance between (0, 0.5625) and (0.5625, 0), which is 0.5625 * sqrt(2),
 		// about 0.7955. It must be set before any Build*Verts call, because they all scale by it.
 		_half_cell_height = Vector2.Distance(new Vector2(0.0f, cellcent_to_top_right), new Vector2(cellcent_to_top_right, 0f));

@@ -29,7 +29,7 @@ public class LevelNumLabel : MonoBehaviour
 		
 		MonoSingleton<GSM>.Instance[GSM.GameState.Game].EventEnter += OnGameEnter;
 		
-		_end_str = "/" + 25.ToString();
+		_end_str = "/" + StateGame.MAX_STAGE_LEVEL.ToString();
 		
 		// Tween parameters are built once and reused for every fade.
 		_FadeIn = new TweenParms();

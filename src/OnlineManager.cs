@@ -48,7 +48,7 @@ public class OnlineManager : MonoSingleton<OnlineManager>, IUnitySerializable
 	private bool _has_generated_levels = false;
 	private GameProgression _daily_progression;
 	private int  _generation_progress = 0;
-	private int  _generation_progress_total = 25;
+	private int  _generation_progress_total = StateGame.MAX_STAGE_LEVEL;
 	private bool _in_state_daily = false;
 	private int  _server_theme_version = 0;
 
@@ -308,7 +308,7 @@ public class OnlineManager : MonoSingleton<OnlineManager>, IUnitySerializable
 			PlayerPrefsManager.Instance.ResetDailyProgress ();
 			_has_generated_levels = false;
 			_generation_progress = 0;
-			_generation_progress_total = 25;
+			_generation_progress_total = StateGame.MAX_STAGE_LEVEL;
 		}
 		else{
 			PlayerPrefsManager.Instance.SetDate ();
@@ -368,9 +368,9 @@ public class OnlineManager : MonoSingleton<OnlineManager>, IUnitySerializable
 
 		// Get number of stages
 		_number_of_stages = ThemeManager.Instance.GetNumStagesForDay (GetTodaysDayID ());
-		_number_of_stages = Mathf.Clamp( _number_of_stages, 1, 3);
+		_number_of_stages = Mathf.Clamp( _number_of_stages, 1, MAX_DAILY_STAGES);
 
-		_generation_progress_total = 25 * _number_of_stages;
+		_generation_progress_total = StateGame.MAX_STAGE_LEVEL * _number_of_stages;
 		_generation_progress = 0;
 
 		if (EventGenerationProgressed != null) {
@@ -560,7 +560,7 @@ public class OnlineManager : MonoSingleton<OnlineManager>, IUnitySerializable
 			
 			if(sReturn.Length >= 2 && sReturn[0] == _success_code){
 				_number_of_stages = (int)(char.GetNumericValue(sReturn[1].ToCharArray()[0]));
-				_number_of_stages = Mathf.Clamp( _number_of_stages, 1, 3);
+				_number_of_stages = Mathf.Clamp( _number_of_stages, 1, MAX_DAILY_STAGES);
 				bSuccess = true;
 			}
 		}

@@ -21,10 +21,10 @@ public class StageCreator : MonoSingleton<StageCreator>, IUnitySerializable {
 
 		Stage stage = ScriptableObject.CreateInstance<Stage> ();
 		stage.stage_id = string.Empty;
-		List<BoardLayout> level_list = new List<BoardLayout>(25);
-		stage._Levels = new BoardLayout[25];
+		List<BoardLayout> level_list = new List<BoardLayout>(StateGame.MAX_STAGE_LEVEL);
+		stage._Levels = new BoardLayout[StateGame.MAX_STAGE_LEVEL];
 
-		for (int i = 0; i < 25; i++) {
+		for (int i = 0; i < StateGame.MAX_STAGE_LEVEL; i++) {
 			BoardLayout level = a_theme.GenerateBoard (_active_seed);
 			level_list.Add (level);
 			_active_seed = _active_seed + SEED_INCREASE;

@@ -163,9 +163,9 @@ class StateMenu : MonoSingleton<StateMenu>
 		}
 
 		// secret code - unlock all cheat
-		if(_curr_code.Contains(_code_unlock_all) && MonoSingleton<TryteManager>.Instance.GetTryteCount() < 999)
+		if(_curr_code.Contains(_code_unlock_all) && MonoSingleton<TryteManager>.Instance.GetTryteCount() < TryteManager.MAX_TRYTES)
 		{
-			MonoSingleton<TryteManager>.Instance.AddTryte(999);
+			MonoSingleton<TryteManager>.Instance.AddTryte(TryteManager.MAX_TRYTES);
 			_curr_code = string.Empty;
 		}
 		

@@ -34,7 +34,7 @@ public class TryteLabel : MonoBehaviour {
 		
 		// The total is appended only when show_total is set and at least 50 have been found.
 		if (show_total && MonoSingleton<TryteManager>.Instance.GetTryteCount() >= 50) {
-			cntstr = cntstr + "/" + 999.ToString();
+			cntstr = cntstr + "/" + TryteManager.MAX_TRYTES.ToString();
 		}
 		
 		_label.text = cntstr;
