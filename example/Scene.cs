@@ -214,8 +214,7 @@ public static class Scene
 		list.AddComponent<UIScrollView>().movement = UIScrollView.Movement.Vertical;
 		state.scroll_view = list.GetComponent<UIScrollView>();
 		ScrollGridsView grids = list.AddComponent<ScrollGridsView>();
-		GameObject item = Prefab("TryteItem", prefabs, typeof(UILabel), typeof(BoxCollider), typeof(TryteViewLabel));
-		grids.m_pItemPrefab = item;
+		grids.m_pItemPrefab = Prefab("TryteItem", prefabs, typeof(UILabel), typeof(BoxCollider), typeof(TryteViewLabel));
 		grids.m_pGridPrefab = Prefab("TryteGridPage", prefabs, typeof(UIGrid));
 		grids.scroll_collider = list.GetComponent<BoxCollider>();
 		list.AddComponent<ScrollViewTryte>().scroll_collider = grids.scroll_collider;

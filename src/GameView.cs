@@ -120,8 +120,7 @@ public class GameView : MonoSingleton<GameView>
 		// Each font reports texture rebuilds so they can be logged.
 		for(int i=0; i<avaliable_fonts.Length; i++)
 		{
-			Font fnt = avaliable_fonts[i];
-			fnt.textureRebuildCallback += OnTextureRebuild;
+			avaliable_fonts[i].textureRebuildCallback += OnTextureRebuild;
 		}
 	}
 	
@@ -672,9 +671,7 @@ public class GameView : MonoSingleton<GameView>
 		if(!_ShapesInit)
 			InitShapes();
 		
-		Color[] cols = null;
-		
-		cols = new Color[_BackgroundShape._Verts.Length];
+		Color[] cols = new Color[_BackgroundShape._Verts.Length];
 		// t = 1 - 0.14 = 0.86, so the tint is 14% positive colour over 86% background colour.
 		bg_colour = Color.Lerp(currentPalette.GetPositiveColour(), currentPalette.GetBackgroundColour(), 1f - BGShapeAlpha);
 		for(int i=0; i<cols.Length; i++)

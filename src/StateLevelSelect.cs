@@ -100,18 +100,15 @@ public class StateLevelSelect : MonoSingleton<StateLevelSelect>
 
 		//Keyboard
 		
-		KeyCode RightArrow = KeyCode.RightArrow;
-		KeyCode LeftArrow = KeyCode.LeftArrow;
-
 		if( Input.GetKeyDown( KeyCode.Return ) ||
-			Input.GetKeyDown( RightArrow ) )
+			Input.GetKeyDown( KeyCode.RightArrow ) )
 		{
 			AnimateToGame();
 			
 		}
 		
 		if( Input.GetKeyDown( KeyCode.Escape ) ||
-			Input.GetKeyDown( LeftArrow ) )
+			Input.GetKeyDown( KeyCode.LeftArrow ) )
 		{
 			_btn_back.SendMessage( "OnClick" );
 		}	

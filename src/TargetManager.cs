@@ -366,7 +366,7 @@ public class TargetManager : MonoSingleton<TargetManager>
 		{
 			if(path != _CurrSelectedNode && IsAdjacent(_CurrSelectedNode, path))
 			{
-				List<int> indices = new List<int>();
+				List<int> indices;
 				IntVecListContains(currPath, path, out indices);
 				bool complete = false;
 				for(int i = 0; i < indices.Count; i++)
@@ -1126,8 +1126,7 @@ public class TargetManager : MonoSingleton<TargetManager>
 	/// @ref _LynePriority
 	private void EnqueueLyneType(BoardCell.CellType type)
 	{
-		int index = 0;
-		index = _LynePriority.IndexOf(type);
+		int index = _LynePriority.IndexOf(type);
 		// Moves an existing colour to the front of the list; a colour the level lacks (IndexOf
 		// gives -1) leaves the order unchanged, so the list never gains entries.
 		if(index >= 0)

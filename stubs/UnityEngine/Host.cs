@@ -120,12 +120,10 @@ namespace UnityEngine
 
 		private static IEnumerable<MonoBehaviour> Behaviours()
 		{
-			GameObject[] gos = Objects.ToArray();
-			foreach (GameObject go in gos)
+			foreach (GameObject go in Objects.ToArray())
 			{
 				if (go.m_Destroyed || !go.activeInHierarchy) continue;
-				Component[] comps = go.m_Components.ToArray();
-				foreach (Component c in comps)
+				foreach (Component c in go.m_Components.ToArray())
 					if (c is MonoBehaviour mb && !mb.m_Destroyed && ReferenceEquals(mb.m_GameObject, go)) yield return mb;
 			}
 		}

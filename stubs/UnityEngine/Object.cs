@@ -108,7 +108,7 @@ namespace UnityEngine
 			if (original is GameObject || original is Component)
 			{
 				GameObject src = original is GameObject g ? g : ((Component)original).m_GameObject;
-				GameObject root = CloneHierarchy(src, placed, position, rotation, map);
+				CloneHierarchy(src, placed, position, rotation, map);
 				return (Object)map[original];
 			}
 			Object copy = (Object)CreateBlank(original.GetType(), null);

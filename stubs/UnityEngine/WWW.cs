@@ -39,8 +39,7 @@ namespace UnityEngine
 			{
 				using (HttpResponseMessage resp = content == null ? await s_Client.GetAsync(m_Url) : await s_Client.PostAsync(m_Url, content))
 				{
-					byte[] body = await resp.Content.ReadAsByteArrayAsync();
-					m_Bytes = body;
+					m_Bytes = await resp.Content.ReadAsByteArrayAsync();
 					if (!resp.IsSuccessStatusCode) m_Error = (int)resp.StatusCode + " " + resp.ReasonPhrase;
 				}
 			}
