@@ -282,7 +282,7 @@ public static class Scene
 		return label;
 	}
 
-	/// <summary>A button that calls a_Handler on a_Target's components when clicked (NGUI's UIButtonMessage).</summary>
+	/// <summary>A button that calls handler on target's components when clicked (NGUI's UIButtonMessage).</summary>
 	static GameObject Button(GameObject parent, string name, GameObject target, string handler)
 	{
 		GameObject go = Go(name, parent, typeof(BoxCollider));

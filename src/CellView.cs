@@ -121,7 +121,7 @@ public class CellView : MonoBehaviour
     */
     private void StartEndAnimation()
     {
-        // Cells of type NONE take no part in the end animation.
+        // Cells of type NULL take no part in the end animation.
         if (_CellDefinition.type == BoardCell.CellType.NULL) return;
 
 

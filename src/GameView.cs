@@ -557,7 +557,7 @@ public class GameView : MonoSingleton<GameView>
 			case BoardCell.CellType.MULTI:
 				return _CellMultiShape;
 			default:
-				// NONE and unknown types get a shape with empty vertex and index arrays, which is
+				// NULL and unknown types get a shape with empty vertex and index arrays, which is
 				// never null.
 				return _NullShape;
 		}

@@ -336,7 +336,7 @@ public class TargetManager : MonoSingleton<TargetManager>
 	 *    determines if user is backpedalling. If so, clears path entries until position is reached. If not, 
 	 *    checks for validity of touched cell as determined by @ref GameBoard.IsValidType()
 	 *  - If user just touched down, determines if touched cell contains a valid type (does not assume
-	 *    default type) via @ref BoardCell.GetCellType() and sets currently selected path if valid. Next, 
+	 *    default type) via @ref GameBoard.GetCellType() and sets currently selected path if valid. Next, 
 	 *    checks regular basis - if the touched cell exists somewhere in the selected path, clear all targets that 
 	 *    exist after it in the path. Otherwise, if the touched cell is an endpoint, resets all that path's 
 	 *    connections, sets @ref _TargetingFingerActive to true and calls @ref GameBoard.StartConnection() on the cell.
@@ -629,7 +629,7 @@ public class TargetManager : MonoSingleton<TargetManager>
 	/**
 	 *  @return The color of the type currently selected at the currently selected cell.
 	 *
-	 *  @ref BoardCell.GetCellAltColour()
+	 *  @ref LynePalette.GetCellAltColour()
 	 */
 	public Color GetSelectedColor()
 	{
@@ -1192,10 +1192,10 @@ public class TargetManager : MonoSingleton<TargetManager>
 		
 		// Near straight up or down the cross product with up is close to zero and gives no usable
 		// rotation axis, so these cases return the exact vertical at the same length.
-		if(angle < snapAngle / 2f)        // If angle is under snap angle, return up
+		if(angle < snapAngle / 2f)        // If angle is under half the snap angle, return up
 			return Vector3.up * v3.magnitude;
 
-		if(angle > 180f - snapAngle / 2f) // If angle is more than 180 - snap, return down
+		if(angle > 180f - snapAngle / 2f) // If angle is more than 180 - half the snap angle, return down
 			return Vector3.down * v3.magnitude;
 		
 		// Rotates by the gap to the nearest multiple of snapAngle about the axis normal to up and

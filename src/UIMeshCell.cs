@@ -27,8 +27,8 @@ public class UIMeshCell : UICustomMesh
 			_Verts.Add( Vector3.zero );
 		_Verts.Clear();
 		
-		// Buffers are sized for six vertices before base.Awake runs, so the first fill has room
-		// for the button geometry.
+		// Buffers are sized for six vertices before base.Awake runs; BuildButtonVerts emits twelve,
+		// so the lists grow on the first fill.
 		mGeom.ClearAndAllocateBuffers( vCount );
 		
 		base.Awake();
