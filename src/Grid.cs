@@ -85,7 +85,7 @@ public class Grid : MonoSingleton<Grid>
 		yield return new WaitForEndOfFrame();
 
 		// Custom grid that's 4x8 used for linear Menu tile grid
-		SetUpGridDic();
+		SetUpCustomGridMat();
 
 		// Temporarily alter the current state size to the custom grid size, and determine left/right most positions
 		IntVector2 origSize = new IntVector2(MonoSingleton<StateGame>.Instance.SizeX, MonoSingleton<StateGame>.Instance.SizeY);
@@ -328,7 +328,7 @@ public class Grid : MonoSingleton<Grid>
 		}
 	}
 
-	private void SetUpGridDic() {
+	private void SetUpCustomGridMat() {
 		// Custom grid matrix
 		Vector2 grid = new Vector2(_CustomGridSize.x, _CustomGridSize.y);
 

@@ -233,11 +233,11 @@ public class TargetManager : MonoSingleton<TargetManager>
 				if(anyBlocking)
 				{ 
 					magnitude = .6f;
-					IntVector2 cumulative = (headingTowardPos - _CurrSelectedNode);
+					IntVector2 dir = (headingTowardPos - _CurrSelectedNode);
 					// Straight links raise the blocked marker once the finger is past 0.35,
 					// diagonal ones only past 0.65, since a diagonal cell lies about 1.41 cell
 					// widths away instead of 1.
-					if(cumulative.x == 0 || cumulative.y == 0)
+					if(dir.x == 0 || dir.y == 0)
 					{
 						if(_LastSegment.magnitude > .35f)
 						{
@@ -254,8 +254,8 @@ public class TargetManager : MonoSingleton<TargetManager>
 					bool validType = MonoSingleton<GameBoard>.Instance.IsValidType(_ActivatedPath, _CurrSelectedNode, headingTowardPos);					
 					if(!validType)
 					{
-						IntVector2 cumulative = (headingTowardPos - _CurrSelectedNode);
-						if(cumulative.x == 0 || cumulative.y == 0)
+						IntVector2 dir = (headingTowardPos - _CurrSelectedNode);
+						if(dir.x == 0 || dir.y == 0)
 						{
 							if(_ActivatedPath == BoardCell.CellType.TYPE1)
 							{
@@ -346,7 +346,7 @@ public class TargetManager : MonoSingleton<TargetManager>
 	private void OnTargetTouched(TouchCollider a_Touched)
 	{
 		bool success = false;
-		IntVector2 path = _ColliderIndex[a_Touched];
+		IntVector2 touchedNode = _ColliderIndex[a_Touched];
 
 		BetterList<IntVector2> currPath = _Type1Path;
 		switch(_ActivatedPath)
@@ -364,27 +364,27 @@ public class TargetManager : MonoSingleton<TargetManager>
 
 		if(_TargetingFingerActive)
 		{
-			if(path != _CurrSelectedNode && IsAdjacent(_CurrSelectedNode, path))
+			if(touchedNode != _CurrSelectedNode && IsAdjacent(_CurrSelectedNode, touchedNode))
 			{
 				List<int> indices;
-				IntVecListContains(currPath, path, out indices);
-				bool complete = false;
+				IntVecListContains(currPath, touchedNode, out indices);
+				bool movedBack = false;
 				for(int i = 0; i < indices.Count; i++)
 				{
 					// Touching the cell that sits second to last means the finger moved back along
 					// the path; only the last link is removed and the head returns to that cell.
 					if(indices[i] == currPath.size - 2)
 					{
-						complete = true;
+						movedBack = true;
 					}
 				}
 
-				if(complete)
+				if(movedBack)
 				{
 					success = true;
 					if(EventTargetTouched != null)
 					{
-						EventTargetTouched(path);
+						EventTargetTouched(touchedNode);
 					}
 					ClearLinkTo(currPath, currPath.size - 2);
 					_CurrSelectedNode = currPath[currPath.size - 1];
@@ -394,8 +394,8 @@ public class TargetManager : MonoSingleton<TargetManager>
 				{
 					IntVector2 causeA, causeB;
 
-					bool validType 	   = MonoSingleton<GameBoard>.Instance.IsValidType(_ActivatedPath, _CurrSelectedNode, path);
-					bool anyBlocking = AnyPathBlocking(_CurrSelectedNode, path, out causeA, out causeB);
+					bool validType 	   = MonoSingleton<GameBoard>.Instance.IsValidType(_ActivatedPath, _CurrSelectedNode, touchedNode);
+					bool anyBlocking = AnyPathBlocking(_CurrSelectedNode, touchedNode, out causeA, out causeB);
 
 					// A link is added only when the board allows the type for this pair, no
 					// existing link crosses or repeats it, and the active path does not already
@@ -405,11 +405,11 @@ public class TargetManager : MonoSingleton<TargetManager>
 						success = true;
 						if(EventTargetTouched != null)
 						{
-							EventTargetTouched(path);
+							EventTargetTouched(touchedNode);
 						}
 						
-						MonoSingleton<GameBoard>.Instance.AddConnection(_CurrSelectedNode, path);
-						_CurrSelectedNode = path;
+						MonoSingleton<GameBoard>.Instance.AddConnection(_CurrSelectedNode, touchedNode);
+						_CurrSelectedNode = touchedNode;
 						_HasSelectedNode = true;
 						
 						currPath.Add(_CurrSelectedNode);
@@ -421,7 +421,7 @@ public class TargetManager : MonoSingleton<TargetManager>
 						if(anyBlocking == false && validType == false && 
 						   IsPathComplete(MonoSingleton<GameBoard>.Instance.GetCellType(_CurrSelectedNode)) == false)
 						{
-							CellView cell = MonoSingleton<GameView>.Instance.GetCellView(path);
+							CellView cell = MonoSingleton<GameView>.Instance.GetCellView(touchedNode);
 							if(cell != null)
 							{
 								cell.StartNegAnim();
@@ -433,7 +433,7 @@ public class TargetManager : MonoSingleton<TargetManager>
 		}
 		else if(_FingerJustDown)
 		{
-			BoardCell.CellType ctype = MonoSingleton<GameBoard>.Instance.GetCellType(path);
+			BoardCell.CellType ctype = MonoSingleton<GameBoard>.Instance.GetCellType(touchedNode);
 			
 			// A plain cell fixes the colour at once; a MULTI cell can carry more than one path, so
 			// the colour comes from the priority list.
@@ -448,7 +448,7 @@ public class TargetManager : MonoSingleton<TargetManager>
 			else
 			{
 				bool validTypeSet = false;
-				List<BoardCell.CellType> typesOnCell = TypesOnCell(path);
+				List<BoardCell.CellType> typesOnCell = TypesOnCell(touchedNode);
 				
 				// First pass: the most recently used colour passing through this cell whose path
 				// is still open. Second pass: any colour on the cell, even a finished one. If
@@ -485,8 +485,8 @@ public class TargetManager : MonoSingleton<TargetManager>
 			// Touching a middle cell of the active path cuts it back to the last time that cell
 			// was visited and resumes drawing from there. Endpoints are left out so that touching
 			// one restarts the path below.
-			if(IntVecListContains(currPath, path, out indices) && 
-				MonoSingleton<GameBoard>.Instance.IsNodeEnding(path) == false)
+			if(IntVecListContains(currPath, touchedNode, out indices) && 
+				MonoSingleton<GameBoard>.Instance.IsNodeEnding(touchedNode) == false)
 			{
 				// A path that crosses itself holds a cell more than once; the last index is used
 				// so as little of the path as possible is cut.
@@ -500,10 +500,10 @@ public class TargetManager : MonoSingleton<TargetManager>
 				success = true;
 				if(EventTargetTouched != null)
 				{
-					EventTargetTouched(path);
+					EventTargetTouched(touchedNode);
 				}
 			}
-			else if(MonoSingleton<GameBoard>.Instance.IsNodeEnding(path))
+			else if(MonoSingleton<GameBoard>.Instance.IsNodeEnding(touchedNode))
 			{
 				_CurrSelectedNode = _ColliderIndex[a_Touched];
 				_HasSelectedNode = true;
@@ -519,7 +519,7 @@ public class TargetManager : MonoSingleton<TargetManager>
 				success = true;
 				if(EventTargetTouched != null)
 				{
-					EventTargetTouched(path);
+					EventTargetTouched(touchedNode);
 				}
 			}
 			

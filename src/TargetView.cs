@@ -125,15 +125,15 @@ public class TargetView: MonoSingleton<TargetView>
 
 		// Build verts
 		Vector3 z_offset = new Vector3(0.0f, 0.0f, MeshZPos);
-		Vector3 z_offset2 = new Vector3(0.0f, 0.0f, -0.15f);
+		Vector3 inner_z_offset = new Vector3(0.0f, 0.0f, -0.15f);
 		Vector3 p1,p2,norm,v1,v2,v3,v4;
 		int vstart;
 
 		float line_width = 0.05f;
-		float line_width2 = 0.0135f;
+		float inner_line_width = 0.0135f;
 
 		// Draw path 1
-		bool anim_stage = MonoSingleton<TargetManager>.Instance.IsPathComplete(path1);
+		bool path_complete = MonoSingleton<TargetManager>.Instance.IsPathComplete(path1);
 		for(int i=0; i<path1.size-1; ++i) {
 			// Get points in world space
 			p1 = MonoSingleton<Grid>.Instance.GridToWorld(path1[i]);
@@ -167,7 +167,7 @@ public class TargetView: MonoSingleton<TargetView>
 
 			// Add colours
 			for(int j=0; j<4; ++j) {
-				if(anim_stage) {
+				if(path_complete) {
 					_colours.Add(MonoSingleton<GameView>.Instance.currentPalette.GetPositiveColour());
 				}
 				else {
@@ -178,12 +178,12 @@ public class TargetView: MonoSingleton<TargetView>
 			// Only complete paths get the thinner inner quad. It is 0.0135 either side of the
 			// centre line against 0.05 for the outer quad, and it is pushed to z -0.15 while the
 			// outer quad sits at z 1, so it stays in front of the wider line.
-			if(anim_stage) {
+			if(path_complete) {
 				// Build quad
-				v1 = p1 + (norm * line_width2) + z_offset2;
-				v2 = p1 - (norm * line_width2) + z_offset2;
-				v3 = p2 - (norm * line_width2) + z_offset2;
-				v4 = p2 + (norm * line_width2) + z_offset2;
+				v1 = p1 + (norm * inner_line_width) + inner_z_offset;
+				v2 = p1 - (norm * inner_line_width) + inner_z_offset;
+				v3 = p2 - (norm * inner_line_width) + inner_z_offset;
+				v4 = p2 + (norm * inner_line_width) + inner_z_offset;
 				
 				// Store
 				vstart = _verts.size;
@@ -216,7 +216,7 @@ public class TargetView: MonoSingleton<TargetView>
 		}
 
 		// Draw path 2
-		anim_stage = MonoSingleton<TargetManager>.Instance.IsPathComplete(path2);
+		path_complete = MonoSingleton<TargetManager>.Instance.IsPathComplete(path2);
 		for(int i=0; i<path2.size-1; ++i) {
 			// Get points in world space
 			p1 = MonoSingleton<Grid>.Instance.GridToWorld(path2[i]);
@@ -250,7 +250,7 @@ public class TargetView: MonoSingleton<TargetView>
 			
 			// Add colours
 			for(int j=0; j<4; ++j) {
-				if(anim_stage) {
+				if(path_complete) {
 					_colours.Add(MonoSingleton<GameView>.Instance.currentPalette.GetPositiveColour());
 				}
 				else {
@@ -258,12 +258,12 @@ public class TargetView: MonoSingleton<TargetView>
 				}
 			}
 
-			if(anim_stage) {
+			if(path_complete) {
 				// Build quad
-				v1 = p1 + (norm * line_width2) + z_offset2;
-				v2 = p1 - (norm * line_width2) + z_offset2;
-				v3 = p2 - (norm * line_width2) + z_offset2;
-				v4 = p2 + (norm * line_width2) + z_offset2;
+				v1 = p1 + (norm * inner_line_width) + inner_z_offset;
+				v2 = p1 - (norm * inner_line_width) + inner_z_offset;
+				v3 = p2 - (norm * inner_line_width) + inner_z_offset;
+				v4 = p2 + (norm * inner_line_width) + inner_z_offset;
 				
 				// Store
 				vstart = _verts.size;
@@ -293,7 +293,7 @@ public class TargetView: MonoSingleton<TargetView>
 		}
 
 		// Draw path 3
-		anim_stage = MonoSingleton<TargetManager>.Instance.IsPathComplete(path3);
+		path_complete = MonoSingleton<TargetManager>.Instance.IsPathComplete(path3);
 		for(int i=0; i<path3.size-1; ++i) {
 			// Get points in world space
 			p1 = MonoSingleton<Grid>.Instance.GridToWorld(path3[i]);
@@ -327,7 +327,7 @@ public class TargetView: MonoSingleton<TargetView>
 			
 			// Add colours
 			for(int j=0; j<4; ++j) {
-				if(anim_stage) {
+				if(path_complete) {
 					_colours.Add(MonoSingleton<GameView>.Instance.currentPalette.GetPositiveColour());
 				}
 				else {
@@ -335,12 +335,12 @@ public class TargetView: MonoSingleton<TargetView>
 				}
 			}
 
-			if(anim_stage) {
+			if(path_complete) {
 				// Build quad
-				v1 = p1 + (norm * line_width2) + z_offset2;
-				v2 = p1 - (norm * line_width2) + z_offset2;
-				v3 = p2 - (norm * line_width2) + z_offset2;
-				v4 = p2 + (norm * line_width2) + z_offset2;
+				v1 = p1 + (norm * inner_line_width) + inner_z_offset;
+				v2 = p1 - (norm * inner_line_width) + inner_z_offset;
+				v3 = p2 - (norm * inner_line_width) + inner_z_offset;
+				v4 = p2 + (norm * inner_line_width) + inner_z_offset;
 				
 				// Store
 				vstart = _verts.size;
