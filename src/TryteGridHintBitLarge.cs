@@ -55,9 +55,9 @@ public class TryteGridHintBitLarge : MonoBehaviour
 	{
 		TryteCodeObject tryte = MonoSingleton<TryteManager>.Instance.code._codes[MonoSingleton<StateTryteView>.Instance._selected_tryte];
 
-		bool b = tryte._special_id >= 0 && tryte._special_id == 14;
+		bool special = tryte._special_id >= 0 && tryte._special_id == 14;
 
-		if(b)
+		if(special)
 		{
 			if(!gameObject.activeSelf)
 				gameObject.SetActive(true);

@@ -32,9 +32,9 @@ public class TryteGridHintCellSmall : MonoBehaviour {
 	}
 	
 	void OnTryteChanged() {
-		TryteCodeObject ctmp = MonoSingleton<TryteManager>.Instance.code._codes[MonoSingleton<StateTryteView>.Instance._selected_tryte];
+		TryteCodeObject current_tryte = MonoSingleton<TryteManager>.Instance.code._codes[MonoSingleton<StateTryteView>.Instance._selected_tryte];
 		
-		if (ctmp._special_id >= 0 && ctmp._special_id==11) {
+		if (current_tryte._special_id >= 0 && current_tryte._special_id==11) {
 			if (!gameObject.activeSelf) {
 				gameObject.SetActive(true);
 			}

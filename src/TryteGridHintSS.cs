@@ -25,16 +25,16 @@ public class TryteGridHintSS : MonoBehaviour {
 	}
 	
 	void OnTryteChanged() {
-		TryteCodeObject ctmp = MonoSingleton<TryteManager>.Instance.code._codes[MonoSingleton<StateTryteView>.Instance._selected_tryte];
+		TryteCodeObject current_tryte = MonoSingleton<TryteManager>.Instance.code._codes[MonoSingleton<StateTryteView>.Instance._selected_tryte];
 		
 		// Negative ids are drawn by TryteGridSmall and TryteGridLarge, and id 11 by
 		// TryteGridHintCellSmall.
-		if (ctmp._special_id >= 0 && ctmp._special_id < 11) { // SS
+		if (current_tryte._special_id >= 0 && current_tryte._special_id < 11) { // SS
 			if (!gameObject.activeSelf) {
 				gameObject.SetActive(true);
 			}
 			
-			if (ctmp._special_id < 11) {
+			if (current_tryte._special_id < 11) {
 				bool[] code = MonoSingleton<TryteManager>.Instance.code._codes[MonoSingleton<StateTryteView>.Instance._selected_tryte]._small;
 				// _small must hold at least nine flags, one per line in the order listed in
 				// OnSizesSetUp.

@@ -25,9 +25,9 @@ public class TryteGridSmall : MonoBehaviour {
 	}
 	
 	void OnTryteChanged() {
-		TryteCodeObject ctmp = MonoSingleton<TryteManager>.Instance.code._codes[MonoSingleton<StateTryteView>.Instance._selected_tryte];
+		TryteCodeObject current_tryte = MonoSingleton<TryteManager>.Instance.code._codes[MonoSingleton<StateTryteView>.Instance._selected_tryte];
 		
-		if (ctmp._special_id >= 0) { // SS
+		if (current_tryte._special_id >= 0) { // SS
 			if (gameObject.activeSelf) {
 				gameObject.SetActive(false);
 			}
@@ -36,7 +36,7 @@ public class TryteGridSmall : MonoBehaviour {
 				gameObject.SetActive(true);
 			}
 			// _small must hold at least nine flags, one per line widget.
-			bool[] code = ctmp._small;
+			bool[] code = current_tryte._small;
 			for (int i=0; i < lyne_widgets.Length; i++) {
 				lyne_widgets[i].enabled = code[i];
 			}

@@ -93,8 +93,8 @@ public class UIMeshCell : UICustomMesh
 		
 		// The pixel pad is turned into cell units so it adds to buttonWidth; with a pad of 10 and
 		// a height of 50 the width grows by 0.2.
-		float toPixels = buttonSizePixelPad.x / cellPixelHeight;
-		GameView.BuildButtonVerts( buttonWidth + toPixels, buttonHeight, ref _Verts);
+		float padInCells = buttonSizePixelPad.x / cellPixelHeight;
+		GameView.BuildButtonVerts( buttonWidth + padInCells, buttonHeight, ref _Verts);
 		
 		for( int i = 0; i < _Verts.size; i++)
 		{

@@ -107,25 +107,25 @@ public class UIMeshRect1 : UICustomMesh
 		// Panel alpha is folded into the vertex colour because this mesh has no texture to carry
 		// transparency.
 		color.a *= this.mPanel.alpha;
-		Color32 color2 = color;
+		Color32 color32 = color;
 		GameView.BuildUIRectVerts(this.scale * this.cellPixelHeight, ref this._verts);
-		Vector3 item = Vector3.zero;
+		Vector3 vert = Vector3.zero;
 		for (int i = 0; i < this._verts.size; i++)
 		{
-			item = this._verts[i];
-			item.x *= this.scale_vec.x;
-			item.y *= this.scale_vec.y;
+			vert = this._verts[i];
+			vert.x *= this.scale_vec.x;
+			vert.y *= this.scale_vec.y;
 			// Only y is snapped to whole units; x keeps its scaled fractional value.
-			item.y = Mathf.RoundToInt(item.y);
-			verts.Add(item);
-			cols.Add(color2);
+			vert.y = Mathf.RoundToInt(vert.y);
+			verts.Add(vert);
+			cols.Add(color32);
 		}
-		Vector2 item2 = Vector2.zero;
+		Vector2 zero = Vector2.zero;
 		// Every vertex gets a zero UV, so the material samples a single texel and the shape takes
 		// its look from vertex colour alone.
 		for (int j = 0; j < verts.size; j++)
 		{
-			uvs.Add(item2);
+			uvs.Add(zero);
 		}
 		// Width and height both come from scale times cell height and ignore scale_vec, so the
 		// widget bounds stay square. Example: scale 1.2, height 50 gives 60 by 60.

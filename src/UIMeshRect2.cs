@@ -94,21 +94,21 @@ public class UIMeshRect2 : UICustomMesh
 	{
 		Color color = this.color;
 		color.a *= this.mPanel.alpha;
-		Color32 color2 = color;
+		Color32 color32 = color;
 		// scale_vec is applied inside BuildUIRectVerts rather than per vertex afterwards.
 		this.BuildUIRectVerts(this.scale * this.cellPixelHeight, ref this._verts);
-		Vector3 item = Vector3.zero;
+		Vector3 vert = Vector3.zero;
 		for (int i = 0; i < this._verts.size; i++)
 		{
-			item = this._verts[i];
-			item.y = Mathf.RoundToInt(item.y);
-			verts.Add(item);
-			cols.Add(color2);
+			vert = this._verts[i];
+			vert.y = Mathf.RoundToInt(vert.y);
+			verts.Add(vert);
+			cols.Add(color32);
 		}
-		Vector2 item2 = Vector2.zero;
+		Vector2 zero = Vector2.zero;
 		for (int j = 0; j < verts.size; j++)
 		{
-			uvs.Add(item2);
+			uvs.Add(zero);
 		}
 		// The widget bounds use scale only, so the arrow tip from scale_vec can reach past the
 		// reported width.

@@ -114,12 +114,12 @@ public class UIMeshTri : UICustomMesh
     public override void OnFill(BetterList<Vector3> verts, BetterList<Vector2> uvs, BetterList<Color32> cols)
     {
 		Color color = this.color;
-		Color color3 = color;
+		Color rimColor = color;
 		// Outer rim vertices keep the RGB but get zero alpha, so each rim quad fades outward.
-		color3.a = 0f;
+		rimColor.a = 0f;
 		color.a *= this.mPanel.alpha;
-		Color32 color4 = color3;
-		Color32 color5 = color;
+		Color32 rimColor32 = rimColor;
+		Color32 fillColor32 = color;
 		GameView.BuildUITriVerts(this.scale * this.cellPixelHeight, ref this._Verts_inner);
 		// The outer triangle is built with a size 6 units larger, which sets the rim width.
 		GameView.BuildUITriVerts(this.scale * this.cellPixelHeight + 6f, ref this._Verts_outer);
@@ -129,7 +129,7 @@ public class UIMeshTri : UICustomMesh
 			for (int i = 0; i < this._Verts_inner.size; i++)
 			{
 				verts.Add(this._Verts_inner[i]);
-				cols.Add(color5);
+				cols.Add(fillColor32);
 			}
 
 			// Each verts.Add is matched by one cols.Add, so both lists stay the same length.
@@ -139,10 +139,10 @@ public class UIMeshTri : UICustomMesh
 			verts.Add(this._Verts_inner[0]);
 
 
-			cols.Add(color4);
-			cols.Add(color4);
-			cols.Add(color5);
-			cols.Add(color5);
+			cols.Add(rimColor32);
+			cols.Add(rimColor32);
+			cols.Add(fillColor32);
+			cols.Add(fillColor32);
 
 			verts.Add(this._Verts_outer[1]);
 			verts.Add(this._Verts_outer[2]);
@@ -150,10 +150,10 @@ public class UIMeshTri : UICustomMesh
 			verts.Add(this._Verts_inner[1]);
 
 
-			cols.Add(color4);
-			cols.Add(color4);
-			cols.Add(color5);
-			cols.Add(color5);
+			cols.Add(rimColor32);
+			cols.Add(rimColor32);
+			cols.Add(fillColor32);
+			cols.Add(fillColor32);
 
 			verts.Add(this._Verts_outer[2]);
 			verts.Add(this._Verts_outer[0]);
@@ -161,15 +161,15 @@ public class UIMeshTri : UICustomMesh
 			verts.Add(this._Verts_inner[2]);
 
 
-			cols.Add(color4);
-			cols.Add(color4);
-			cols.Add(color5);
-			cols.Add(color5);
+			cols.Add(rimColor32);
+			cols.Add(rimColor32);
+			cols.Add(fillColor32);
+			cols.Add(fillColor32);
 
-		Vector2 item2 = Vector2.zero;
+		Vector2 zero = Vector2.zero;
 		for (int j = 0; j < verts.size; j++)
 		{
-			uvs.Add(item2);
+			uvs.Add(zero);
 		}
 		if (this._collider != null)
 		{
