@@ -57,14 +57,14 @@ public class DailyStageScroll : MonoBehaviour
 			stage_buttons[i].SetActive(false);
 		}
 		
-		int numLevelsTotal = MonoSingleton<OnlineManager>.Instance.progression._Stages.Length;
+		int numStages = MonoSingleton<OnlineManager>.Instance.progression._Stages.Length;
 
 		// Only the first min(stages, buttons) get a button. Extra stages are not shown.
-		for(int curLevelInProgressIndex = 0; curLevelInProgressIndex < numLevelsTotal && curLevelInProgressIndex < stage_buttons.Length; ++curLevelInProgressIndex)
+		for(int stageIndex = 0; stageIndex < numStages && stageIndex < stage_buttons.Length; ++stageIndex)
 		{
-			stage_buttons[curLevelInProgressIndex].SetActive(true);
-			stage_buttons[curLevelInProgressIndex].GetComponent<StageButton>().gameType = StateGame.GameType.Daily;
-			stage_buttons[curLevelInProgressIndex].GetComponent<StageButton>().SetStage(curLevelInProgressIndex);
+			stage_buttons[stageIndex].SetActive(true);
+			stage_buttons[stageIndex].GetComponent<StageButton>().gameType = StateGame.GameType.Daily;
+			stage_buttons[stageIndex].GetComponent<StageButton>().SetStage(stageIndex);
 		}
 		
 		_Panel.alpha 	= 1.0f;

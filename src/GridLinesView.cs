@@ -154,13 +154,11 @@ public class GridLinesView : MonoBehaviour {
 		BoardCell.CellType thisCell = BoardCell.CellType.NULL;
 		BoardCell.CellType neighbourCell = BoardCell.CellType.NULL;
 
-		// The outer index is bounded by SizeX and the inner by SizeY, and calls pass (y, x) in
-		// that order to GetCellType and AddLine.
-		for (int y = 0 ; y < StateGame.Instance.SizeX ; y ++)
+		for (int x = 0 ; x < StateGame.Instance.SizeX ; x ++)
 		{
-			for (int x = 0 ; x < StateGame.Instance.SizeY ; x ++)
+			for (int y = 0 ; y < StateGame.Instance.SizeY ; y ++)
 			{
-				thisCell = GameBoard.Instance.GetCellType(y,x);
+				thisCell = GameBoard.Instance.GetCellType(x,y);
 				if (thisCell == BoardCell.CellType.NULL)
 					continue;
 
@@ -169,42 +167,42 @@ public class GridLinesView : MonoBehaviour {
 				// [ ][ ][ ]
 
 				// E
-				if ( (y+1) < StateGame.Instance.SizeX )
+				if ( (x+1) < StateGame.Instance.SizeX )
 				{
-					neighbourCell = GameBoard.Instance.GetCellType( y+1 , x);
+					neighbourCell = GameBoard.Instance.GetCellType( x+1 , y);
 					if (neighbourCell != BoardCell.CellType.NULL)
 					{
-						AddLine(y, x, y+1, x, ref _verts, ref _tris, ref _colours);
+						AddLine(x, y, x+1, y, ref _verts, ref _tris, ref _colours);
 					}	
 				}
 
 				// SE
-				if ( (y+1) < StateGame.Instance.SizeX && (x+1) < StateGame.Instance.SizeY )
+				if ( (x+1) < StateGame.Instance.SizeX && (y+1) < StateGame.Instance.SizeY )
 				{
-					neighbourCell = GameBoard.Instance.GetCellType( y+1 , x+1);
+					neighbourCell = GameBoard.Instance.GetCellType( x+1 , y+1);
 					if (neighbourCell != BoardCell.CellType.NULL)
 					{
-						AddLine(y, x, y+1, x+1, ref _verts, ref _tris, ref _colours);
+						AddLine(x, y, x+1, y+1, ref _verts, ref _tris, ref _colours);
 					}	
 				}
 				
 				// S
-				if ( (x+1) < StateGame.Instance.SizeY )
+				if ( (y+1) < StateGame.Instance.SizeY )
 				{
-					neighbourCell = GameBoard.Instance.GetCellType( y , x+1);
+					neighbourCell = GameBoard.Instance.GetCellType( x , y+1);
 					if (neighbourCell != BoardCell.CellType.NULL)
 					{
-						AddLine(y, x, y, x+1, ref _verts, ref _tris, ref _colours);
+						AddLine(x, y, x, y+1, ref _verts, ref _tris, ref _colours);
 					}	
 				}
 
 				// SW
-				if ( (y-1) >= 0 && (x+1) < StateGame.Instance.SizeY )
+				if ( (x-1) >= 0 && (y+1) < StateGame.Instance.SizeY )
 				{ 
-					neighbourCell = GameBoard.Instance.GetCellType( y-1 , x+1);
+					neighbourCell = GameBoard.Instance.GetCellType( x-1 , y+1);
 					if (neighbourCell != BoardCell.CellType.NULL)
 					{
-						AddLine(y, x, y-1, x+1, ref _verts, ref _tris, ref _colours);
+						AddLine(x, y, x-1, y+1, ref _verts, ref _tris, ref _colours);
 					}	
 				}
 

@@ -115,12 +115,12 @@ public class StageScoll : MonoBehaviour {
 	void OnEnter()
 	{
 		_InState = true;
-		int num_levels_unlocked = MonoSingleton<TryteManager>.Instance.NumStagesUnlocked();
+		int num_stages_unlocked = MonoSingleton<TryteManager>.Instance.NumStagesUnlocked();
 		for( int i = 0 ; i < _buttons.Length; i++ )
 		{
 			// Buttons with index at or above the unlocked count are hidden; with 3 unlocked, 0-2
 			// show.
-			if( i > (num_levels_unlocked - 1) )
+			if( i > (num_stages_unlocked - 1) )
 			{
 				_buttons[i].gameObject.SetActive(false);
 			}
